@@ -12,7 +12,7 @@ namespace Valsara.Advantage
 		/// <summary>
 		/// Indexes follow this order; a custom type's name and symbol depend on it.
 		/// </summary>
-		public float[] Dimensions = new float[10]; // Length, Mass, Time, Current, Amount, Temperature, Pressure, Thrust, Power, Angle 
+		public float[] Dimensions = new float[10]; // indexed by Enums.Dimensions: Mass, Length, Temperature, SubstanceAmount, ElectricCurrent, LuminousIntensity, PlaneAngle, SolidAngle, Time, Currency
 		public bool IsBuiltIn = true;
 		
 		/// <summary>

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.Web.Services;
-using Microsoft.WindowsCE.Forms;
 
 
 using Valsara.Advantage;
@@ -17,6 +16,5 @@ namespace Valsara.Advantage.Controls
 	/// </summary>
 	public delegate void DrawItemEventHandler(object sender, DrawItemEventArgs e);
 	public delegate void ImageKeypadEventHandler(object sender, ImageKeypadEventArgs e);
-	public delegate void ListImagePadEventHandler(object sender, ListImagePadEventArgs e);
 	public delegate void CalcImageDisplayEventHandler(object sender, CalcImageDisplayEventArgs e);
 }

@@ -88,7 +88,7 @@ namespace Valsara.Advantage.Enums
 		/// </summary>
 		public static string GetBaseUnitSymbol(Dimensions dimension, UnitSymbolType unitSymbolType) 
 		{ 
-			if (unitSymbolType == UnitSymbolType.SI)
+			if (unitSymbolType == UnitSymbolType.Base)
 			{
 				switch (dimension)
 				{

@@ -85,7 +85,7 @@ namespace Valsara.Advantage.Forms
 						"Registration Error");
 				}
 						
-				if (!regFinishedOK || App.RegistrationType == RegistrationTypes.Evaluation)
+				if (!regFinishedOK || App.RegistrationType == RegistrationType.Demo)
 				{
 					// Singular or plural wording depending on the remaining day count.
 					str = "Evaluation period ends in " +
