@@ -19,6 +19,15 @@ namespace Valsara.Advantage.Tests
 			return dir;
 		}
 
+		/// <summary>
+		/// A key press as the keypad raises it after a tap on that key.
+		/// </summary>
+		public static void Press(Valsara.Advantage.Controls.CalcImageKeypad keypad, Valsara.Advantage.Enums.KeyCommands key)
+		{
+			keypad.GetType().GetMethod("OnKeypadKeyPressed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.Invoke(keypad, new object[] {new Valsara.Advantage.Controls.ImageKeypadEventArgs(key)});
+		}
+
 		public static UnitDefinition Unit(string symbol)
 		{
 			return DimensionalMath.GetUnitDefinition(symbol);

@@ -13,7 +13,7 @@ namespace Valsara.Advantage
 	/// Program-wide state: settings, shared fonts, brushes and images, culture text, registration
 	/// state, the quantity types and the calculator stack.
 	/// </summary>
-	public class App
+	public partial class App
 	{
 		private App() {}
 
@@ -399,14 +399,13 @@ namespace Valsara.Advantage
 		/// <summary>The main display control.</summary>
 		public static Control MainDisplay;
 
+		/// <summary>The calculator.</summary>
+		public static CalcEngine Engine = new CalcEngine();
+
 		/// <summary>Puts a copy of the value in X, lifting the stack.</summary>
 		public static void RecallValue(DimensionalValue value)
 		{
-			DimensionalValue copy = value.Copy();
-			copy.Editable = false;
-			stackValues.Insert(0, copy);
-			if (MainDisplay != null)
-				MainDisplay.Invalidate();
+			Engine.RecallValue(value);
 		}
 		#endregion
 	}
