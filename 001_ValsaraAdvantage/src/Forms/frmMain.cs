@@ -593,6 +593,7 @@ namespace Valsara.Advantage.Forms
 							   Solvers.FinLoanGeneral,
 							   Solvers.FinLoanMonthlyPay});
 			financialControl.SolverSelected += new EventHandler(this.financialControl_SolverSelected);
+			financialControl.ConvertValue += new EventHandler(this.financial_ConvertValue);
 			Controls.Add(financialControl);
 			// Menu items are only added here, so calling this method a second time would duplicate
 			// them.
