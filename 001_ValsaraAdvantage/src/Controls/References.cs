@@ -47,6 +47,62 @@ namespace Valsara.Advantage.Controls
 			Recall
 		}
 		#endregion
+		#region Constructor
+		
+		public References()
+		{
+			this.BackColor = Color.White;
+			// The tab strip sits at the top, the dropdown, Details and Recall buttons share the
+			// row just under it, and the lists and the periodic table fill the rest.
+			this.tabs = new CalcImageTabs(this, TabTypes.References, 0, 0, 3,
+				DrawTabs.TopTabWidth(TabTypes.References), true, 0);
+			this.tabs.MouseDown += new MouseEventHandler(this.tabs_MouseDown);
+			this.Controls.Add(this.tabs);
+
+			// All three fit the 240-pixel strip that DrawImages draws.
+			this.recDropdown = new Rectangle(2, this.tabs.Bottom, 128, 18);
+			this.recDetails = new Rectangle(134, this.tabs.Bottom, 50, 18);
+			this.recRecall = new Rectangle(188, this.tabs.Bottom, 50, 18);
+
+			this.lstConstants = new ReferenceValueListBox();
+			this.lstConstants.Location = new Point(0, this.recDropdown.Bottom);
+			this.Controls.Add(this.lstConstants);
+			this.lstRecent = new ReferenceValueListBox();
+			this.lstRecent.Location = this.lstConstants.Location;
+			this.Controls.Add(this.lstRecent);
+			this.lstElements = new ReferenceValueListBox();
+			this.lstElements.Location = this.lstConstants.Location;
+			this.Controls.Add(this.lstElements);
+			this.periodicTable = new PeriodicTable();
+			this.periodicTable.Location = this.lstConstants.Location;
+			this.Controls.Add(this.periodicTable);
+
+			this.cboConstantGroups = new SuperscriptListBox();
+			this.cboConstantGroups.Visible = false;
+			this.cboConstantGroups.SelectedIndexChanged += new EventHandler(this.cboConstantGroups_SelectedIndexChanged);
+			this.cboConstantGroups.LostFocus += new EventHandler(this.DropdownList_LostFocus);
+			this.cboConstantGroups.KeyDown += new KeyEventHandler(this.DropDownList_KeyDown);
+			this.Controls.Add(this.cboConstantGroups);
+			this.cboElementGroups = new SuperscriptListBox();
+			this.cboElementGroups.Visible = false;
+			this.cboElementGroups.SelectedIndexChanged += new EventHandler(this.cboElementGroups_SelectedIndexChanged);
+			this.cboElementGroups.LostFocus += new EventHandler(this.DropdownList_LostFocus);
+			this.cboElementGroups.KeyDown += new KeyEventHandler(this.DropDownList_KeyDown);
+			this.Controls.Add(this.cboElementGroups);
+
+			this.constants = new Constants();
+
+			// The strips must exist before the groups load, because a group change repaints the
+			// dropdown.
+			this.DrawImages();
+			this.LoadConstantGroups();
+			this.LoadElementGroups();
+
+			this.selectedTab = this.tabs.SelectedTab;
+			this.UpdateTabs();
+		}
+		
+		#endregion
 		#region Public
 		
 		/// <summary>
@@ -270,9 +326,8 @@ namespace Valsara.Advantage.Controls
 						for (int i = 0; i < this.elementNumericList.Length; i++)
 							this.elementNumericList[i] = 255; // empty
 						
-						// Starts at 1, so entry 0 of Elements.Items is never placed in the numeric
-						// list. For example, if Items[5] has atomic number 8, then slot 8 holds 5.
-						for (int i = 1; i < elements.Length; i++)
+						// For example, if Items[5] has atomic number 8, then slot 8 holds 5.
+						for (int i = 0; i < elements.Length; i++)
 							this.elementNumericList[elements[i].AtomicNumber] = (byte)i;
 					}
 					
