@@ -7,12 +7,12 @@ namespace Valsara.Advantage.Forms
 {
 	/// <summary>
 	/// Lists the details of a reference item, one row each (caption, text and notes), with a
-	/// Recall button on the rows that hold a value. Recall puts that value in X, adds it to the
+	/// Recall button under the rows that hold a value. Recall puts that value in X, adds it to the
 	/// recent list and closes the dialog.
 	/// </summary>
 	public class frmReferenceDetails : Form
 	{
-		private const int captionWidth = 70;
+		private const int captionWidth = 76;
 
 		private References owner;
 		private References.ReferenceDetail[] details;
@@ -38,8 +38,8 @@ namespace Valsara.Advantage.Forms
 			this.BackColor = Color.White;
 			this.Text = (details.Length > 0) ? details[0].LongName : "Details";
 
-			// Rows are as tall as their wrapped text and notes, and at least as tall as the button.
-			this.textWidth = 240 - captionWidth - recall.Width - 12;
+			// Rows are as tall as their wrapped text and notes; a Recall button goes under them.
+			this.textWidth = 240 - captionWidth - 8;
 			this.rowTops = new int[details.Length];
 			this.textHeights = new int[details.Length];
 			Bitmap scratch = new Bitmap(this.textWidth, 200);
@@ -61,11 +61,11 @@ namespace Valsara.Advantage.Forms
 				if (details[i].IsRecallable)
 				{
 					RecallButton button = new RecallButton(recall, recallPressed);
-					button.Location = new Point(240 - recall.Width - 4, y);
+					button.Location = new Point(240 - recall.Width - 4, y + height + 2);
 					button.Tag = i;
 					button.Click += new EventHandler(this.recallButton_Click);
 					this.Controls.Add(button);
-					height = Math.Max(height, recall.Height);
+					height += recall.Height + 2;
 				}
 				y += height + 6;
 			}
