@@ -539,17 +539,15 @@ namespace Valsara.Advantage.Controls
         private double GeometricMean()
         {
             double gMean = 0;
-            double prod = 0;
+            double prod = 1;
             double n = this.lstData.Items.Count;
 
             if (n > 0)
             {
                 foreach (DimensionalValue dv in this.lstData.Items)
                 {
-                    // A zero product is treated as not started, so the next value begins the
-                    // product again.
-                    if (prod != 0) prod *= dv.SIValue;
-                    else prod = dv.SIValue;
+                    // Every value is multiplied in, so a zero makes the product zero.
+                    prod *= dv.SIValue;
                 }
                 double exp = 1 / n;
                 gMean = Math.Pow(prod, exp);
