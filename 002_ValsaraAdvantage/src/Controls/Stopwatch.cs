@@ -47,6 +47,77 @@ namespace Valsara.Advantage.Controls
 			}
 		}
 
+		/// <summary>
+		/// A stopwatch panel: caption bar, keypad at the right under it, the time digits and
+		/// the lap list.
+		/// </summary>
+		public Stopwatch(Rectangle bounds, string caption)
+		{
+			this.Text = caption;
+			this.BackColor = Color.White;
+			this.recHr = new Rectangle(20, 19, 34, 20);
+			this.recMin = new Rectangle(62, 19, 22, 20);
+			this.recSec = new Rectangle(92, 19, 22, 20);
+			this.timeRectangle = new Rectangle(1, 15, bounds.Width - 125, 28);
+
+			this.keyPad = new CalcImageKeypad(this, KeypadIndex.Stopwatch, 15, bounds.Width - 121);
+			this.keyPad.KeypadKeyPressed += new ImageKeypadEventHandler(keyPad_KeypadKeyPressed);
+
+			this.lstLaps = new DimensionalValueListBox();
+			this.lstLaps.NumberedList = true;
+			this.lstLaps.AllowPastes = false;
+			this.lstLaps.IntegralHeight = false;
+			this.lstLaps.Bounds = new Rectangle(4, 59, bounds.Width - 8, bounds.Height - 63);
+			this.lstLaps.ConvertValue += new EventHandler(lstLaps_ConvertValue);
+			this.Controls.Add(this.lstLaps);
+
+			// Set last so OnResize lays out the keypad and the lap list.
+			this.Bounds = bounds;
+		}
+
+		private void keyPad_KeypadKeyPressed(object sender, ImageKeypadEventArgs e)
+		{
+			App.KeyClick();
+			switch (e.Key)
+			{
+				case KeyCommands.KeyTimerStart:
+					// Start while running changes nothing.
+					if (timer == null)
+					{
+						StartDateTime = DateTime.Now;
+						displayTime = elapsedTime;
+						graphics = CreateGraphics();
+						timer = new Timer();
+						timer.Interval = 200;
+						timer.Tick += new EventHandler(timer_Tick);
+						timer.Enabled = true;
+					}
+					break;
+				case KeyCommands.KeyTimerStop:
+					if (timer != null)
+					{
+						elapsedTime += DateTime.Now - StartDateTime;
+						KillTimer();
+						Invalidate(timeRectangle);
+					}
+					break;
+				case KeyCommands.KeyTimerLap:
+					TimeSpan lap = elapsedTime;
+					if (timer != null) { lap += DateTime.Now - StartDateTime; }
+					lstLaps.Items.Add(new DimensionalValue(lap.TotalSeconds,
+						App.QuantityTypes["Time"].UnitDefinitions["s"], false, 0, false));
+					lstLaps.Invalidate();
+					break;
+				case KeyCommands.KeyTimerReset:
+					KillTimer();
+					elapsedTime = TimeSpan.Zero;
+					lstLaps.Items.Clear();
+					lstLaps.Invalidate();
+					Invalidate(timeRectangle);
+					break;
+			}
+		}
+
 
 		/// <summary>
 		/// keyPad is null until the control is built, so resizes before then only reach the base
