@@ -106,13 +106,13 @@ namespace Valsara.Advantage.Controls
 					if (timer != null) { lap += DateTime.Now - StartDateTime; }
 					lstLaps.Items.Add(new DimensionalValue(lap.TotalSeconds,
 						App.QuantityTypes["Time"].UnitDefinitions["s"], false, 0, false));
-					lstLaps.Invalidate();
+					lstLaps.Refresh();
 					break;
 				case KeyCommands.KeyTimerReset:
 					KillTimer();
 					elapsedTime = TimeSpan.Zero;
 					lstLaps.Items.Clear();
-					lstLaps.Invalidate();
+					lstLaps.Refresh();
 					Invalidate(timeRectangle);
 					break;
 			}
