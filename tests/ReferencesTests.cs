@@ -39,9 +39,7 @@ namespace Valsara.Advantage.Tests
 
 		private ReferenceValueListBox Show(int tab, string list, int group)
 		{
-			var tabs = Get<CalcImageTabs>("tabs");
-			tabs.SelectedTab = tab;
-			typeof(References).GetMethod("tabs_MouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(refs, new object[] { tabs, null });
+			Tap(Get<CalcImageTabs>("tabs"), tab * 70 + 35, 9);
 			if (group >= 0)
 				Get<SuperscriptListBox>(tab == 1 ? "cboConstantGroups" : "cboElementGroups").SelectedIndex = group;
 			return Get<ReferenceValueListBox>(list);
