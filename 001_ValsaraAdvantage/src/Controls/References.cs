@@ -49,6 +49,9 @@ namespace Valsara.Advantage.Controls
 		#endregion
 		#region Constructor
 		
+		/// <summary>
+		/// Builds the page on the Elements tab, showing the periodic table.
+		/// </summary>
 		public References()
 		{
 			this.BackColor = Color.White;

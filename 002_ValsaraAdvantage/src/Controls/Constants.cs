@@ -12,6 +12,9 @@ namespace Valsara.Advantage.Controls
 	{
 		private Constant[] items;
 
+		/// <summary>
+		/// Builds the table of constants.
+		/// </summary>
 		public Constants()
 		{
 			ConstantGroups a = ConstantGroups.AdoptedValues;
@@ -139,6 +142,9 @@ namespace Valsara.Advantage.Controls
 			private string units;
 			private string uncertainty;
 
+			/// <summary>
+			/// A constant; uncertainty is "exact" or the standard uncertainty in the same units.
+			/// </summary>
 			public Constant(ConstantGroups group, string name, string symbol, string value, string units,
 				string uncertainty)
 			{

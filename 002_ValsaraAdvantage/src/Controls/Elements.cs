@@ -153,6 +153,9 @@ namespace Valsara.Advantage.Controls
 			private ElementGroups elementGroup;
 			private ElementStates state;
 
+			/// <summary>
+			/// An element; atomicMass is in g/mol, in brackets for a mass number.
+			/// </summary>
 			public Element(string symbol, string name, byte atomicNumber, string atomicMass,
 				ElementGroups elementGroup, ElementStates state)
 			{
@@ -164,11 +167,17 @@ namespace Valsara.Advantage.Controls
 				this.state = state;
 			}
 
+			/// <summary>
+			/// The chemical symbol.
+			/// </summary>
 			public string Symbol
 			{
 				get {return this.symbol;}
 			}
 
+			/// <summary>
+			/// The number of protons, 1 to 118.
+			/// </summary>
 			public byte AtomicNumber
 			{
 				get {return this.atomicNumber;}

@@ -20,6 +20,9 @@ namespace Valsara.Advantage.Controls
 		private Elements.Element[] byNumber = new Elements.Element[119];
 		private Elements.Element selectedElement;
 
+		/// <summary>
+		/// Builds the table with hydrogen selected.
+		/// </summary>
 		public PeriodicTable()
 		{
 			Elements.Element[] elements = Elements.Items;

@@ -22,6 +22,10 @@ namespace Valsara.Advantage.Forms
 		private int[] textHeights;
 		private int textWidth;
 
+		/// <summary>
+		/// The dialog for these details; recall and recallPressed draw the Recall buttons and are
+		/// disposed with the dialog.
+		/// </summary>
 		public frmReferenceDetails(References owner, References.ReferenceDetail[] details, Bitmap recall,
 			Bitmap recallPressed)
 		{
