@@ -128,7 +128,7 @@ namespace Valsara.Advantage.Controls
 					d.DrawButton("M","Middle Ordinate","",false,7);
 					d.DrawButton("I","Inner Ordinate","",false,8);
 					d.DrawButton("pR²(a/360)","Sector (Pie) Area","",false,9);
-					d.DrawButton("pR²(a/360)-(CM/2)","Segment Area","",false,10);
+					d.DrawButton("pR²(a/360)-(CI/2)","Segment Area","",false,10);
 					break;
 				case "Cone":
 					d = new DrawListButtons(8, 1, ListButtonType.Solver, false);
@@ -154,7 +154,7 @@ namespace Valsara.Advantage.Controls
 					d.DrawButton("D","Diameter","",false,1);
 					d.DrawButton("H","Height","",false,2);
 					d.DrawButton("pR²H","Volume","",false,3);
-					d.DrawButton("pR(2R+H)","Cylinder Area","",false,4);
+					d.DrawButton("2pR(R+H)","Cylinder Area","",false,4);
 					d.DrawButton("pR²","One End Area","",false,5);
 					break;
 				case "RectangularBox":
@@ -192,7 +192,7 @@ namespace Valsara.Advantage.Controls
 					d.DrawButton("C","Slope Length","",false,2);
 					d.DrawButton("a","Angle to Vertical","",false,3);
 					d.DrawButton("b","Angle to Horizontal","",false,4);
-					d.DrawButton("a/b","Tangent of b","",false,5);
+					d.DrawButton("B/A","Tangent of b","",false,5);
 					d.DrawButton("P","Pitch","(rise per 12 in)",false,6);
 					d.DrawButton("AB/2","Area","",false,7);
 					break;

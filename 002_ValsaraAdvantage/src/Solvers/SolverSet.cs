@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 using Valsara.Advantage.Controls;
 using Valsara.Advantage.Enums;
@@ -7,15 +8,16 @@ namespace Valsara.Advantage.Solvers
 {
 	using Solvers = Valsara.Advantage.Enums.Solvers;
 
-	// SKELETON (issue SOLVERS fills the solvers).
 	/// <summary>
-	/// A set of solvers on one page, one shown at a time, driven by the keypad it is handed.
+	/// A set of solvers on one page, one shown at a time, driven by the keypad it is handed. It
+	/// lays itself out below that keypad, across the width of the keypad's parent.
 	/// </summary>
 	public class SolverSet : Control
 	{
 		private Solvers[] solverTypes;
 		private SolverBaseControl[] solvers;
 		private int selected;
+		private SolverSetTypes setType;
 
 		/// <summary>Raised when another solver is selected.</summary>
 		public event EventHandler SolverSelected;
@@ -25,9 +27,22 @@ namespace Valsara.Advantage.Solvers
 		public SolverSet(CalcImageKeypad keypad, SolverSetTypes setType, Solvers defaultSolver, Solvers[] solverTypes)
 		{
 			this.solverTypes = solverTypes;
+			this.setType = setType;
+			int width = (keypad.Parent != null) ? keypad.Parent.ClientSize.Width : keypad.Width;
+			int height = 0;
 			solvers = new SolverBaseControl[solverTypes.Length];
 			for (int i = 0; i < solverTypes.Length; i++)
+			{
 				solvers[i] = new SolverBaseControl(solverTypes[i]);
+				solvers[i].Width = width;
+				solvers[i].Parent = this;
+				height = Math.Max(height, solvers[i].Height);
+				if (solverTypes[i] == defaultSolver)
+					selected = i;
+			}
+			Bounds = new Rectangle(0, keypad.Bottom, width, height);
+			ShowSelected();
+			keypad.KeypadKeyPressed += new ImageKeypadEventHandler(keypad_KeypadKeyPressed);
 		}
 
 		/// <summary>The solver types, in menu order.</summary>
@@ -48,12 +63,54 @@ namespace Valsara.Advantage.Solvers
 			get {return solvers[selected];}
 		}
 
-		/// <summary>Selects the solver of the CalcMenuItem clicked.</summary>
+		private void ShowSelected()
+		{
+			for (int i = 0; i < solvers.Length; i++)
+				solvers[i].Visible = (i == selected);
+		}
+
+		/// <summary>
+		/// Selects the solver of the CalcMenuItem clicked; it is the one shown first next time.
+		/// </summary>
 		public void HandleMenuItem_Click(object sender, EventArgs e)
 		{
+			App.KeyClick();
 			selected = ((CalcMenuItem)sender).index;
+			ShowSelected();
+			if (setType == SolverSetTypes.Financial)
+				App.Settings.DefaultFinancial = solverTypes[selected];
+			else
+				App.Settings.DefaultSolver = solverTypes[selected];
 			if (SolverSelected != null)
 				SolverSelected(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// The solver keys: set the selected field from X, recall it into X, clear the solver,
+		/// convert the field's units.
+		/// </summary>
+		private void keypad_KeypadKeyPressed(object sender, ImageKeypadEventArgs e)
+		{
+			SolverBaseControl solver = SelectedSolver;
+			DimensionalValue value = solver.SelectedField.DimensionalValue;
+			switch (e.Key)
+			{
+				case KeyCommands.KeySolverSet:
+					solver.SetValue(App.Engine.X);
+					break;
+				case KeyCommands.KeySolverRecall:
+					if (value != null)
+						App.RecallValue(value);
+					break;
+				case KeyCommands.KeyClear:
+					solver.Clear();
+					break;
+				case KeyCommands.KeyConvertUnits:
+					if (value != null && ConvertValue != null)
+						ConvertValue(value, EventArgs.Empty);
+					solver.Invalidate(true);
+					break;
+			}
 		}
 	}
 }
