@@ -12,6 +12,14 @@ namespace Valsara.Advantage
 		private DrawText() {}
 
 		private static Hashtable smallFonts = new Hashtable();
+		private static StringFormat measureSpaces = MeasureSpaces();
+
+		private static StringFormat MeasureSpaces()
+		{
+			StringFormat sf = new StringFormat(StringFormat.GenericDefault);
+			sf.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
+			return sf;
+		}
 
 		/// <summary>
 		/// A font about two thirds the size, for exponents and fraction digits; shared, not to be
@@ -52,14 +60,14 @@ namespace Valsara.Advantage
 					run += c;
 				if (marker || (wrap && c == ' '))
 				{
-					float w = graphics.MeasureString(run, style == 0 ? font : small).Width;
+					float w = graphics.MeasureString(run, style == 0 ? font : small, PointF.Empty, measureSpaces).Width;
 					if (wrap && lineWidth > 0 && lineWidth + w > rect.Width)
 					{
 						line = new ArrayList();
 						lines.Add(line);
 						lineWidth = 0;
 						run = run.TrimStart();
-						w = graphics.MeasureString(run, style == 0 ? font : small).Width;
+						w = graphics.MeasureString(run, style == 0 ? font : small, PointF.Empty, measureSpaces).Width;
 					}
 					if (run != "")
 						line.Add(new object[] {run, style, w});
