@@ -1,0 +1,261 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Valsara.Advantage.Controls;
+using Valsara.Advantage.Enums;
+using Valsara.Advantage.Forms;
+using Xunit;
+
+namespace Valsara.Advantage.Tests
+{
+	public class MainFormTests : IDisposable
+	{
+		const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
+		readonly frmMain form;
+
+		public MainFormTests()
+		{
+			TestData.Fresh();
+			App.stackValues.Clear();
+			App.Settings.DisplayMiniKeypad = new bool[] {true, true, true, true, true, true, true, true, true};
+			App.Settings.MainTabOrder = new int[] {0, 1, 8, 2, 3, 4, 5, 6};
+			App.WinSettings.TopMost = false;
+			App.Settings.MemoryStackSize = 10;
+			form = new frmMain();
+			form.Show();
+		}
+
+		public void Dispose()
+		{
+			form.Dispose();
+		}
+
+		static object Call(object target, string name, params object[] args)
+		{
+			return typeof(frmMain).GetMethod(name, Any).Invoke(target, args);
+		}
+
+		void Click(string handler)
+		{
+			Call(form, handler, form, EventArgs.Empty);
+		}
+
+		T Get<T>(string field)
+		{
+			return (T)typeof(frmMain).GetField(field, Any).GetValue(form);
+		}
+
+		static DimensionalValue Value(double si, string unit)
+		{
+			return new DimensionalValue(si, TestData.Unit(unit), false, 0, true);
+		}
+
+		/// <summary>On the next dialog that opens, ticks the check boxes and clicks the buttons named.</summary>
+		static void Answer(params string[] controls)
+		{
+			Timer timer = new Timer {Interval = 50};
+			timer.Tick += (s, e) =>
+			{
+				foreach (Form f in Application.OpenForms)
+				{
+					if (f.Modal)
+					{
+						timer.Stop();
+						if (controls.Length == 0) f.Close();
+						foreach (string text in controls)
+						{
+							Control c = Find(f, text);
+							if (c is CheckBox) ((CheckBox)c).Checked = !((CheckBox)c).Checked;
+							else ((Button)c).PerformClick();
+						}
+						return;
+					}
+				}
+			};
+			timer.Start();
+		}
+
+		static Control Find(Control parent, string text)
+		{
+			foreach (Control c in parent.Controls)
+			{
+				if (c is ButtonBase && c.Text.Replace("&", "") == text) return c;
+				Control found = Find(c, text);
+				if (found != null) return found;
+			}
+			return null;
+		}
+
+		[Fact]
+		public void StartAsksForRegistrationTryContinuesCancelQuits()
+		{
+			MethodInfo register = typeof(frmMain).GetMethod("Register", Any);
+			Answer("Try");
+			Assert.True((bool)register.Invoke(null, null));
+			Assert.Equal(RegistrationType.Demo, App.RegistrationType);
+			Answer("Cancel");
+			Assert.False((bool)register.Invoke(null, null));
+			Answer();
+			Click("miAbout_Click");
+		}
+
+		[Fact]
+		public void TabsMenusAndStripSwitchPagesAndMiniKeypads()
+		{
+			Click("miTabStatistics_Click");
+			Assert.True(Get<Control>("statisticsControl").Visible);
+			Assert.False(Get<Control>("mainKeypad").Visible);
+			Assert.True(Get<MenuItem>("miTabStatistics").Checked);
+			Assert.False(Get<MenuItem>("miTabKeypad").Checked);
+
+			CalcImageTabs tabs = Get<CalcImageTabs>("tabs");
+			((CalcImageTabs)tabs).SelectedTab = 3;
+			Call(form, "tabs_MouseDown", tabs, null);
+			Assert.Equal(MainTabTypes.Tape, Get<MainTabTypes>("selectedTab"));
+			Assert.True(Get<Control>("tapeDVList").Visible);
+			Assert.True(Get<MenuItem>("miTabTape").Checked);
+
+			CalcImageKeypad[] mini = Get<CalcImageKeypad[]>("miniKeypads");
+			Click("miTabMiniMath_Click");
+			Assert.True(mini[1].Visible && !mini[0].Visible);
+			Assert.True(Get<MenuItem>("miTabMiniMath").Checked);
+			Click("miMiniKeypad_Click");
+			Assert.False(App.Settings.DisplayMiniKeypad[(int)MainTabTypes.Tape]);
+			Assert.False(mini[1].Visible);
+			Assert.False(Get<MenuItem>("miMiniKeypad").Checked);
+
+			Click("miTabKeypad_Click");
+			TestData.Press(Get<CalcImageKeypad>("mainKeypad"), KeyCommands.KeyToggleKeypad);
+			Assert.False(App.Settings.DisplayMiniKeypad[(int)MainTabTypes.Keypad]);
+			Assert.False(Get<Control>("miniTabs").Visible);
+		}
+
+		[Fact]
+		public void MemoryKeysStoreAddSubtractAndRecallThroughThePopup()
+		{
+			DimensionalValueListBox memory = Get<DimensionalValueListBox>("memoryDVList");
+			Assert.Equal(10, memory.Items.Count);
+			CalcImageKeypad keypad = Get<CalcImageKeypad>("mainKeypad");
+			App.RecallValue(Value(2, "m"));
+
+			TestData.Press(keypad, KeyCommands.KeyStore);
+			Assert.True(Get<bool>("popupVisible"));
+			memory.SelectedIndex = 2;
+			Click("memoryDVList_Click");
+			Assert.False(Get<bool>("popupVisible"));
+			Assert.Equal("2 m", DrawValue.CleanupDisplayText((DimensionalValue)memory.Items[2]));
+
+			App.RecallValue(Value(0.3048, "ft"));
+			TestData.Press(keypad, KeyCommands.KeyMemoryPlus);
+			Call(form, "memoryListPad_ListItemPressed", null, new ListImagePadEventArgs(2));
+			Assert.Equal(2.3048, ((DimensionalValue)memory.Items[2]).SIValue, 6);
+			TestData.Press(keypad, KeyCommands.KeyMemorySubtract);
+			Call(form, "memoryListPad_ListItemPressed", null, new ListImagePadEventArgs(5));
+			Assert.Equal("-1 ft", DrawValue.CleanupDisplayText((DimensionalValue)memory.Items[5]));
+
+			Click("miTabMemory_Click");
+			TestData.Press(Get<CalcImageKeypad>("memoryKeypad"), KeyCommands.KeyRecall);
+			Assert.Equal(-0.3048, App.Engine.X.SIValue, 6);
+			TestData.Press(Get<CalcImageKeypad>("memoryKeypad"), KeyCommands.KeyClear);
+			Assert.Equal(0, ((DimensionalValue)memory.Items[5]).SIValue);
+		}
+
+		[Fact]
+		public void ConvertShowsTheQuantitysUnitsAndAppliesThePick()
+		{
+			App.RecallValue(Value(0.3048, "m"));
+			Click("miTabTape_Click");
+			Call(form, "displayMain_ConvertValue", App.Engine.X, EventArgs.Empty);
+			Assert.True(Get<bool>("popupVisible"));
+			SuperscriptListBox units = Get<SuperscriptListBox>("unitsListBox");
+			Assert.Contains("ft", units.Items.Cast<object>().Select(o => o.ToString()));
+			Assert.Equal("m", units.SelectedItem);
+			units.SelectedIndex = units.Items.IndexOf("ft");
+			Click("unitsListBox_Click");
+			Assert.Equal("ft", App.Engine.X.UnitSymbol);
+			Call(form, "popupKeypad_KeypadKeyPressed", null, new ImageKeypadEventArgs(KeyCommands.KeyOK));
+			Assert.False(Get<bool>("popupVisible"));
+		}
+
+		[Fact]
+		public void SolverMenusBuildTheirSetsOnFirstUseAndFollowTheChoice()
+		{
+			MenuItem solvers = Get<MenuItem>("miSolvers");
+			solvers.PerformSelect();
+			Assert.Equal(8, solvers.MenuItems.Count);
+			Assert.True(solvers.MenuItems[0].Checked);
+			Assert.False(Get<Control>("solverControl").Visible);
+			solvers.MenuItems[2].PerformClick();
+			Assert.True(solvers.MenuItems[2].Checked && !solvers.MenuItems[0].Checked);
+			Click("miTabSolver_Click");
+			Assert.True(Get<Control>("solverControl").Visible);
+
+			Click("miTabFinancial_Click");
+			Assert.Equal(6, Get<MenuItem>("miFinancial").MenuItems.Count);
+			Assert.True(Get<Control>("financialControl").Visible);
+			Assert.False(Get<Control>("solverControl").Visible);
+		}
+
+		[Fact]
+		public void PrintAllWritesEveryTabInStripOrder()
+		{
+			App.RecallValue(Value(2, "m"));
+			Click("miTabTape_Click");
+			MemoryStream stream = new MemoryStream();
+			StreamWriter sw = new StreamWriter(stream);
+			Call(form, "SaveAllCurrentValues", sw);
+			string text = System.Text.Encoding.UTF8.GetString(stream.ToArray());
+			string[] headings = {"Stack:", "  2 m", "Circle:", "Tip Calculator:", "Tape:", "Memory:", "  10: 0", "Statistics:", "Timers:", "References:"};
+			int at = 0;
+			foreach (string heading in headings)
+			{
+				at = text.IndexOf(heading, at);
+				Assert.True(at >= 0, heading + " in " + text);
+			}
+			Assert.Equal(MainTabTypes.Tape, Get<MainTabTypes>("selectedTab"));
+			Assert.False(Get<Control>("solverControl").Visible);
+		}
+
+		[Fact]
+		public void OptionsDialogsAndAlwaysOnTopRefreshTheWindow()
+		{
+			Click("handleTopMostClick");
+			Assert.True(form.TopMost && App.WinSettings.TopMost);
+			Assert.True(Get<MenuItem>("miTopMost").Checked && Get<MenuItem>("miOptionsTopMost").Checked);
+			Answer("Always on top", "OK");
+			Click("handlePreferencesClick");
+			Assert.False(form.TopMost || Get<MenuItem>("miTopMost").Checked || Get<MenuItem>("miOptionsTopMost").Checked);
+
+			Answer("Down", "OK");
+			Click("handleSetTabOrderClick");
+			Assert.Equal(new[] {1, 0, 8, 2, 3, 4, 5, 6}, App.Settings.MainTabOrder);
+			CalcImageTabs tabs = Get<CalcImageTabs>("tabs");
+			Assert.Equal(1, tabs.SelectedTab);
+			Assert.Same(form, tabs.Parent);
+
+			App.Settings.MemoryStackSize = 12;
+			Answer("OK");
+			Click("handleEntryOptionsClick");
+			Assert.Equal(12, Get<DimensionalValueListBox>("memoryDVList").Items.Count);
+		}
+
+		[Fact]
+		public void ExitSavesSettingsAndStatisticsAndTheNextStartRestoresThem()
+		{
+			App.RecallValue(Value(3, "m"));
+			TestData.Press(Get<CalcImageKeypad>("statisticsKeypad"), KeyCommands.KeyStatisticsStore);
+			Click("miMiniKeypad_Click");
+			form.Close();
+			App.Settings.DisplayMiniKeypad[0] = true;
+			App.LoadSettings();
+			Assert.False(App.Settings.DisplayMiniKeypad[0]);
+			using (frmMain next = new frmMain())
+			{
+				Statistics statistics = (Statistics)typeof(frmMain).GetField("statisticsControl", Any).GetValue(next);
+				Assert.Equal(1, statistics.ItemCount);
+			}
+		}
+	}
+}
