@@ -267,23 +267,33 @@ namespace Valsara.Advantage.Forms
 		}
 
 		/// <summary>
-		/// A solver menu builds its set when it opens (Select or Popup, or Click while it has no
-		/// items yet), then the set is hidden unless its page shows.
+		/// A solver menu builds its set when it opens (Select or Popup); until then a separator
+		/// stands in for its items, so the menu opens as a drop-down.
 		/// </summary>
 		private void WireSetMenu(MenuItem mi, EventHandler init)
 		{
 			EventHandler show = new EventHandler(this.miSetMenu_Select);
+			mi.MenuItems.Add("-");
 			mi.Select += init;
 			mi.Select += show;
 			mi.Popup += init;
 			mi.Popup += show;
-			mi.Click += init;
-			mi.Click += show;
 		}
 
 		private void miSetMenu_Select(object sender, EventArgs e)
 		{
 			ShowPage();
+		}
+
+		/// <summary>
+		/// Drops a menu's stand-in separator once its set has added the solver items.
+		/// </summary>
+		private static void DropStandIn(MenuItem mi)
+		{
+			if (mi.MenuItems.Count > 1 && mi.MenuItems[0].Text == "-")
+			{
+				mi.MenuItems.RemoveAt(0);
+			}
 		}
 
 		private CalcImageKeypad NewKeypad(Control parent, KeypadIndex index, ImageKeypadEventHandler handler)
@@ -372,7 +382,7 @@ namespace Valsara.Advantage.Forms
 
 		/// <summary>
 		/// Shows only the selected page's controls, with the mini area below them when the page
-		/// shows it.
+		/// shows it. A solver set built meanwhile is hidden unless its page shows.
 		/// </summary>
 		private void ShowPage()
 		{
@@ -412,6 +422,8 @@ namespace Valsara.Advantage.Forms
 				PlacePage(MainTabTypes.Financial, financialKeypad, financialControl, top, bottom);
 			}
 			popupPanel.Bounds = new Rectangle(0, top, 240, ClientSize.Height - top);
+			DropStandIn(miSolvers);
+			DropStandIn(miFinancial);
 		}
 
 		/// <summary>

@@ -23,6 +23,14 @@ namespace Valsara.Advantage.Forms
 			this.ClientSize = new System.Drawing.Size(240, 190);
 			register = new CalcRegister();
 			register.ButtonClick += new EventHandler(this.register_ButtonClick);
+			// Under Mono a 9-point button caption needs 24 pixels of height, or it is not drawn.
+			foreach (Control c in register.Controls)
+			{
+				if (c is Button)
+				{
+					c.Height = 24;
+				}
+			}
 			Controls.Add(register);
 		}
 
