@@ -119,6 +119,35 @@ namespace Valsara.Advantage
 			}
 		}
 
+		/// <summary>
+		/// Parts of the form being typed: 1 in decimal entry (and for bin, oct, hex and deg), 4 for
+		/// "feet.inches.num.den" (ft) and "h.mm.ss.fff", 3 for "int.num.den", "inches.num.den"
+		/// (in) and "h.mm.ss" (s, min, hr).
+		/// </summary>
+		public int EntryPartCount
+		{
+			get
+			{
+				if (displayAsDecimal || UnitDefinition == null)
+					return 1;
+				switch (UnitDefinition.Symbol.ToLower())
+				{
+					case "bin":
+					case "oct":
+					case "hex":
+					case "deg":
+						return 1;
+					case "ft":
+						return 4;
+					case "s":
+					case "min":
+					case "hr":
+						return App.Settings.DisplayMillisecondsOnTimeValues ? 4 : 3;
+				}
+				return 3;
+			}
+		}
+
 		/// <summary>A separate value with the same content.</summary>
 		public DimensionalValue Copy()
 		{
@@ -147,7 +176,7 @@ namespace Valsara.Advantage
 		}
 
 		/// <summary>
-		/// The text DrawValue parses: while editable, the typed parts (empty ones as 0); a
+		/// The text DrawValue parses: while editable, the typed parts (empty and untyped ones as 0); a
 		/// decimal by the precision settings ("1.5X12" in exponent form); bin, oct and hex
 		/// integers; or, not as a decimal, "int.num.den", "feet.inches.num.den" (ft),
 		/// "inches.num.den" (in), "h.mm.ss[.fff]" (s, min, hr) or degrees-minutes-seconds (deg).
@@ -163,7 +192,11 @@ namespace Valsara.Advantage
 					if (parts[i] == "" || parts[i] == App.NegativeSign)
 						parts[i] += "0";
 				}
-				return String.Join(sep, parts);
+				// Parts not typed yet show as 0, so a fraction entry always has all its parts.
+				string text = String.Join(sep, parts);
+				for (int i = parts.Length; i < EntryPartCount; i++)
+					text += sep + "0";
+				return text;
 			}
 			if (UnitDefinition == null)
 				return FormatDecimal(siValue);
