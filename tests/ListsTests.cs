@@ -83,5 +83,194 @@ namespace Valsara.Advantage.Tests
 				App.Settings.UnitKeyUnits[0] = "m";
 			}
 		}
+
+		private static Bitmap Paint(Control c)
+		{
+			Bitmap b = new Bitmap(c.Width, c.Height);
+			c.DrawToBitmap(b, new Rectangle(Point.Empty, c.Size));
+			return b;
+		}
+
+		private static bool Same(Bitmap a, Bitmap b, Rectangle r)
+		{
+			for (int x = r.Left; x < r.Right; x++)
+				for (int y = r.Top; y < r.Bottom; y++)
+					if (a.GetPixel(x, y) != b.GetPixel(x, y))
+						return false;
+			return true;
+		}
+
+		private static DimensionalValue Dv(double si, string unit, bool asDecimal)
+		{
+			return new DimensionalValue(si, TestData.Unit(unit), false, 16, asDecimal);
+		}
+
+		private static DimensionalValueListBox DvList(Form f, params DimensionalValue[] values)
+		{
+			DimensionalValueListBox l = new DimensionalValueListBox();
+			l.Bounds = new Rectangle(0, f.Controls.Count * 100, 200, 90);
+			f.Controls.Add(l);
+			foreach (DimensionalValue dv in values)
+				l.Items.Add(dv);
+			return l;
+		}
+
+		private static void Menu(DimensionalValueListBox l, DVContextMenuItem item)
+		{
+			l.ContextMenu.MenuItems[(int)item].PerformClick();
+		}
+
+		[Fact]
+		public void ValueRowsAreDrawnAsDrawValueRendersThem()
+		{
+			using (Form f = new Form())
+			{
+				DimensionalValue dv = Dv(2.5, "m", false);
+				DimensionalValueListBox l = DvList(f, dv);
+				l.NumberedList = false;
+				f.Show();
+				Bitmap expected = new Bitmap(l.Width, l.Height);
+				Graphics g = Graphics.FromImage(expected);
+				g.Clear(Color.White);
+				DrawValue.RenderDimensionalValue(dv, new Rectangle(2, 0, l.Width - 4, 18), g, true, false, false, App.Fonts.Label, App.Brushes.Black);
+				Assert.True(Same(expected, Paint(l), new Rectangle(0, 0, l.Width, 18)));
+				// Decimal and Fraction change what the row shows.
+				l.SelectedIndex = 0;
+				Bitmap fraction = Paint(l);
+				Menu(l, DVContextMenuItem.Decimal);
+				Assert.True(dv.DisplayAsDecimal);
+				Assert.Equal("2.5 m", DrawValue.CleanupDisplayText(dv));
+				Assert.False(Same(fraction, Paint(l), new Rectangle(0, 0, l.Width, 18)));
+				Menu(l, DVContextMenuItem.Fraction);
+				Assert.Equal("2-1/2 m", DrawValue.CleanupDisplayText(dv));
+				Assert.True(Same(fraction, Paint(l), new Rectangle(0, 0, l.Width, 18)));
+			}
+		}
+
+		[Fact]
+		public void SuperscriptListSelectsTheTappedRowAndScrollsLongLists()
+		{
+			using (Form f = new Form())
+			{
+				SuperscriptListBox s = new SuperscriptListBox();
+				s.Bounds = new Rectangle(0, 0, 100, 42);
+				f.Controls.Add(s);
+				f.Show();
+				Paint(s);
+				int changes = 0;
+				s.SelectedIndexChanged += delegate { changes++; };
+				foreach (string text in new string[] {"a", "m^2^", "H|2|O", "d", "e"})
+					s.Items.Add(text);
+				Assert.True(s.Controls[0].Visible);
+				Mouse(s, "OnMouseDown", new Point(10, 14 + 7));
+				Assert.Equal(1, s.SelectedIndex);
+				Assert.Equal("m^2^", s.SelectedItem);
+				Assert.Equal(1, changes);
+				Assert.Equal(App.Brushes.SelectedItemBackground.Color.ToArgb(), Paint(s).GetPixel(60, 14 + 7).ToArgb());
+				s.SelectedIndex = 4;
+				Assert.Equal(2, s.TopIndex);
+				s.Items.Clear();
+				Assert.Equal(-1, s.SelectedIndex);
+				Assert.Equal(0, s.TopIndex);
+				Assert.False(s.Controls[0].Visible);
+			}
+		}
+
+		[Fact]
+		public void CopyAndPasteGoThroughTheClipboard()
+		{
+			using (Form f = new Form())
+			{
+				DimensionalValueListBox from = DvList(f, Dv(1, "m", true), Dv(3.048, "ft", false));
+				DimensionalValueListBox to = DvList(f);
+				DimensionalValueListBox locked = DvList(f);
+				locked.AllowPastes = false;
+				f.Show();
+				from.SelectedIndex = 1;
+				Menu(from, DVContextMenuItem.Copy);
+				Menu(to, DVContextMenuItem.Paste);
+				Menu(locked, DVContextMenuItem.Paste);
+				DimensionalValue pasted = (DimensionalValue)to.Items[0];
+				Assert.NotSame(from.SelectedItem, pasted);
+				Assert.Equal(DrawValue.CleanupDisplayText((DimensionalValue)from.SelectedItem), DrawValue.CleanupDisplayText(pasted));
+				Assert.Equal(3.048, pasted.SIValue, 9);
+				Assert.Same(pasted, to.SelectedItem);
+				Assert.Empty(locked.Items);
+			}
+		}
+
+		[Fact]
+		public void MenuActsOnTheSelectedValue()
+		{
+			using (Form f = new Form())
+			{
+				DimensionalValue feet = Dv(0.3048, "ft", true);
+				DimensionalValueListBox l = DvList(f, Dv(1, "m", true), feet, Dv(5, "s", true));
+				f.Show();
+				object converted = null;
+				l.ConvertValue += delegate(object sender, EventArgs e) { converted = sender; };
+				l.SelectedIndex = 1;
+				Menu(l, DVContextMenuItem.Convert);
+				Assert.Same(feet, converted);
+				Menu(l, DVContextMenuItem.Recall);
+				Assert.Equal(0.3048, App.Engine.X.SIValue, 9);
+				App.RecallValue(Dv(2, "m", true));
+				Menu(l, DVContextMenuItem.RecallUnits);
+				Assert.Equal("ft", App.Engine.X.UnitSymbol);
+				l.SelectedIndex = 2;
+				Menu(l, DVContextMenuItem.RecallUnits);
+				Assert.Equal("ft", App.Engine.X.UnitSymbol);
+				App.stackValues.Clear();
+				Menu(l, DVContextMenuItem.Clear);
+				Assert.Equal(2, l.Items.Count);
+				Menu(l, DVContextMenuItem.ClearAll);
+				Assert.Empty(l.Items);
+			}
+		}
+
+		[Fact]
+		public void ScrollingRaisesScrollChanged()
+		{
+			using (Form f = new Form())
+			{
+				DimensionalValueListBox l = DvList(f);
+				for (int i = 0; i < 10; i++)
+					l.Items.Add(Dv(i, "m", true));
+				f.Show();
+				Assert.Equal(90, l.Height);
+				int scrolls = 0;
+				l.ScrollChanged += delegate { scrolls++; };
+				l.TopIndex = 3;
+				l.TopIndex = 3;
+				l.TopIndex = 50;
+				Assert.Equal(5, l.TopIndex);
+				Assert.Equal(2, scrolls);
+			}
+		}
+
+		private class Reference
+		{
+			public string GetName() { return "Speed of light"; }
+			public string GetValue() { return "299792458"; }
+			public string GetUnits() { return "m s^-1^"; }
+		}
+
+		[Fact]
+		public void ReferenceRowsShowNameValueAndUnits()
+		{
+			using (Form f = new Form())
+			{
+				ReferenceValueListBox r = new ReferenceValueListBox();
+				r.Bounds = new Rectangle(0, 0, 240, 90);
+				f.Controls.Add(r);
+				f.Show();
+				Bitmap empty = Paint(r);
+				r.Items.Add(new Reference());
+				r.Items.Insert(0, new Reference());
+				Assert.False(Same(empty, Paint(r), new Rectangle(0, 18, 240, 18)));
+				Mouse(r, "OnMouseDown", new Point(5, 20));
+				Assert.Same(r.Items[1], r.SelectedItem);
+			}
+		}
 	}
 }

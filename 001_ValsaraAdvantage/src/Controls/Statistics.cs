@@ -42,8 +42,7 @@ namespace Valsara.Advantage.Controls
 		/// </summary>
 		private int selectedTab = 0;
         /// <summary>
-        /// Re-raised from both list boxes with the list box as sender, so a handler can tell which
-        /// list asked for a conversion.
+        /// Re-raised from both list boxes with the value to convert as sender.
         /// </summary>
         public event EventHandler ConvertValue;
 

@@ -1,35 +1,61 @@
 using System;
 using System.Collections;
+using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace Valsara.Advantage.Controls
 {
-	// SKELETON (issue LISTS fills drawing and selection).
 	/// <summary>
 	/// A list of reference items showing each name, value and units.
 	/// </summary>
-	public class ReferenceValueListBox : Control
+	public class ReferenceValueListBox : OwnerDrawnList
 	{
-		private ArrayList items = new ArrayList();
-		private int selectedIndex = -1;
+		public ReferenceValueListBox()
+		{
+			ItemHeight = 18;
+		}
 
 		/// <summary>The items (References.IReferenceItem).</summary>
 		public IList Items
 		{
-			get {return items;}
+			get {return BaseItems;}
 		}
 
 		/// <summary>The selected item, or null.</summary>
 		public object SelectedItem
 		{
-			get {return (selectedIndex >= 0 && selectedIndex < items.Count) ? items[selectedIndex] : null;}
+			get {return (SelectedIndex >= 0 && SelectedIndex < BaseItems.Count) ? BaseItems[SelectedIndex] : null;}
 		}
 
-		/// <summary>Selected row, -1 for none.</summary>
-		public int SelectedIndex
+		/// <summary>
+		/// Draws the name at the left and the value with its units at the right; the name is cut
+		/// short where the value begins.
+		/// </summary>
+		protected override void OnDrawItem(object sender, DrawItemEventArgs e)
 		{
-			get {return selectedIndex;}
-			set {selectedIndex = value; Invalidate();}
+			if (e.Index < 0)
+				return;
+			SolidBrush background = new SolidBrush(BackColor);
+			e.Graphics.FillRectangle((e.State & DrawItemState.Selected) != 0 ? App.Brushes.SelectedItemBackground : background, e.Bounds);
+			background.Dispose();
+			object item = BaseItems[e.Index];
+			string value = (Read(item, "GetValue") + " " + Read(item, "GetUnits")).Trim();
+			Rectangle r = new Rectangle(e.Bounds.X + 2, e.Bounds.Y, e.Bounds.Width - 4, e.Bounds.Height);
+			int valueWidth = (int)e.Graphics.MeasureString(value.Replace("^", "").Replace("|", ""), App.Fonts.Regular8).Width + 4;
+			DrawText.DrawString(e.Graphics, value, App.Fonts.Regular8, App.Brushes.Black, r, Enums.ContentAlignment.MiddleRight, false, true);
+			DrawText.DrawString(e.Graphics, Read(item, "GetName"), App.Fonts.Regular8, App.Brushes.Black,
+				new Rectangle(r.X, r.Y, Math.Max(0, r.Width - valueWidth), r.Height), Enums.ContentAlignment.MiddleLeft, false, true);
+		}
+
+		/// <summary>
+		/// Calls one of References.IReferenceItem's text methods on the item; by reflection while
+		/// References.cs is not in the build.
+		/// </summary>
+		private static string Read(object item, string method)
+		{
+			MethodInfo m = item.GetType().GetMethod(method, Type.EmptyTypes);
+			return (m == null) ? "" : (string)m.Invoke(item, null);
 		}
 	}
 }
