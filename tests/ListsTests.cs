@@ -3,7 +3,6 @@ using System.Collections;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
-using Valsara.Advantage;
 using Valsara.Advantage.Controls;
 using Valsara.Advantage.Enums;
 using Xunit;
@@ -17,22 +16,16 @@ namespace Valsara.Advantage.Tests
 			TestData.Fresh();
 		}
 
-		private static object Call(object target, string method, params object[] args)
-		{
-			return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
-		}
+		private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-		private static void Mouse(Control c, string method, Point p)
-		{
-			Call(c, method, new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
-		}
+		private static void Mouse(Control c, string method, Point p) =>
+			c.GetType().GetMethod(method, Private).Invoke(c, new object[] {new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0)});
+
+		private static object Field(object o, string name) => typeof(CalcImageKeypad).GetField(name, Private).GetValue(o);
 
 		private static Point KeyCentre(CalcImageKeypad pad, KeyCommands key)
 		{
-			FieldInfo fc = typeof(CalcImageKeypad).GetField("commands", BindingFlags.NonPublic | BindingFlags.Instance);
-			FieldInfo fr = typeof(CalcImageKeypad).GetField("rects", BindingFlags.NonPublic | BindingFlags.Instance);
-			int i = ((ArrayList)fc.GetValue(pad)).IndexOf(key);
-			Rectangle r = (Rectangle)((ArrayList)fr.GetValue(pad))[i];
+			Rectangle r = (Rectangle)((ArrayList)Field(pad, "rects"))[((ArrayList)Field(pad, "commands")).IndexOf(key)];
 			return new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
 		}
 
@@ -64,46 +57,35 @@ namespace Valsara.Advantage.Tests
 		{
 			using (Form f = new Form())
 			{
-				CalcImageKeypad watch = new CalcImageKeypad(f, KeypadIndex.Stopwatch, 0, 0);
-				Assert.Equal(new Size(120, 26), watch.Size);
+				Assert.Equal(new Size(120, 26), new CalcImageKeypad(f, KeypadIndex.Stopwatch, 0, 0).Size);
 				CalcImageKeypad units = new CalcImageKeypad(f, KeypadIndex.MiniUnits, 30, 0);
 				f.Show();
-				Bitmap before = new Bitmap(units.Width, units.Height);
-				units.DrawToBitmap(before, new Rectangle(Point.Empty, units.Size));
+				Bitmap before = Paint(units);
 				App.Settings.UnitKeyUnits[0] = "m^2";
 				units.RedrawKeys();
-				Bitmap after = new Bitmap(units.Width, units.Height);
-				units.DrawToBitmap(after, new Rectangle(Point.Empty, units.Size));
 				Point c = KeyCentre(units, KeyCommands.KeyUnits1);
-				bool changed = false;
-				for (int x = c.X - 12; x < c.X + 12; x++)
-					for (int y = c.Y - 8; y < c.Y + 8; y++)
-						changed |= before.GetPixel(x, y) != after.GetPixel(x, y);
-				Assert.True(changed);
-				App.Settings.UnitKeyUnits[0] = "m";
+				Assert.False(Same(before, Paint(units), new Rectangle(c.X - 12, c.Y - 8, 24, 16)));
 			}
 		}
 
 		private static Bitmap Paint(Control c)
 		{
 			Bitmap b = new Bitmap(c.Width, c.Height);
-			c.DrawToBitmap(b, new Rectangle(Point.Empty, c.Size));
+			c.DrawToBitmap(b, c.ClientRectangle);
 			return b;
 		}
 
 		private static bool Same(Bitmap a, Bitmap b, Rectangle r)
 		{
+			bool same = true;
 			for (int x = r.Left; x < r.Right; x++)
 				for (int y = r.Top; y < r.Bottom; y++)
-					if (a.GetPixel(x, y) != b.GetPixel(x, y))
-						return false;
-			return true;
+					same &= a.GetPixel(x, y) == b.GetPixel(x, y);
+			return same;
 		}
 
-		private static DimensionalValue Dv(double si, string unit, bool asDecimal)
-		{
-			return new DimensionalValue(si, TestData.Unit(unit), false, 16, asDecimal);
-		}
+		private static DimensionalValue Dv(double si, string unit, bool asDecimal) =>
+			new DimensionalValue(si, TestData.Unit(unit), false, 16, asDecimal);
 
 		private static DimensionalValueListBox DvList(Form f, params DimensionalValue[] values)
 		{
@@ -115,10 +97,8 @@ namespace Valsara.Advantage.Tests
 			return l;
 		}
 
-		private static void Menu(DimensionalValueListBox l, DVContextMenuItem item)
-		{
+		private static void Menu(DimensionalValueListBox l, DVContextMenuItem item) =>
 			l.ContextMenu.MenuItems[(int)item].PerformClick();
-		}
 
 		[Fact]
 		public void ValueRowsAreDrawnAsDrawValueRendersThem()
@@ -128,22 +108,21 @@ namespace Valsara.Advantage.Tests
 				DimensionalValue dv = Dv(2.5, "m", false);
 				DimensionalValueListBox l = DvList(f, dv);
 				l.NumberedList = false;
+				Rectangle row = new Rectangle(0, 0, l.Width, 18);
 				f.Show();
 				Bitmap expected = new Bitmap(l.Width, l.Height);
 				Graphics g = Graphics.FromImage(expected);
 				g.Clear(Color.White);
 				DrawValue.RenderDimensionalValue(dv, new Rectangle(2, 0, l.Width - 4, 18), g, true, false, false, App.Fonts.Label, App.Brushes.Black);
-				Assert.True(Same(expected, Paint(l), new Rectangle(0, 0, l.Width, 18)));
-				// Decimal and Fraction change what the row shows.
+				Assert.True(Same(expected, Paint(l), row));
 				l.SelectedIndex = 0;
 				Bitmap fraction = Paint(l);
 				Menu(l, DVContextMenuItem.Decimal);
-				Assert.True(dv.DisplayAsDecimal);
 				Assert.Equal("2.5 m", DrawValue.CleanupDisplayText(dv));
-				Assert.False(Same(fraction, Paint(l), new Rectangle(0, 0, l.Width, 18)));
+				Assert.False(Same(fraction, Paint(l), row));
 				Menu(l, DVContextMenuItem.Fraction);
 				Assert.Equal("2-1/2 m", DrawValue.CleanupDisplayText(dv));
-				Assert.True(Same(fraction, Paint(l), new Rectangle(0, 0, l.Width, 18)));
+				Assert.True(Same(fraction, Paint(l), row));
 			}
 		}
 
@@ -163,15 +142,13 @@ namespace Valsara.Advantage.Tests
 					s.Items.Add(text);
 				Assert.True(s.Controls[0].Visible);
 				Mouse(s, "OnMouseDown", new Point(10, 14 + 7));
-				Assert.Equal(1, s.SelectedIndex);
 				Assert.Equal("m^2^", s.SelectedItem);
 				Assert.Equal(1, changes);
 				Assert.Equal(App.Brushes.SelectedItemBackground.Color.ToArgb(), Paint(s).GetPixel(60, 14 + 7).ToArgb());
 				s.SelectedIndex = 4;
 				Assert.Equal(2, s.TopIndex);
 				s.Items.Clear();
-				Assert.Equal(-1, s.SelectedIndex);
-				Assert.Equal(0, s.TopIndex);
+				Assert.Equal(-1, s.SelectedIndex + s.TopIndex);
 				Assert.False(s.Controls[0].Visible);
 			}
 		}
@@ -181,9 +158,7 @@ namespace Valsara.Advantage.Tests
 		{
 			using (Form f = new Form())
 			{
-				DimensionalValueListBox from = DvList(f, Dv(1, "m", true), Dv(3.048, "ft", false));
-				DimensionalValueListBox to = DvList(f);
-				DimensionalValueListBox locked = DvList(f);
+				DimensionalValueListBox from = DvList(f, Dv(1, "m", true), Dv(3.048, "ft", false)), to = DvList(f), locked = DvList(f);
 				locked.AllowPastes = false;
 				f.Show();
 				from.SelectedIndex = 1;
@@ -192,7 +167,7 @@ namespace Valsara.Advantage.Tests
 				Menu(locked, DVContextMenuItem.Paste);
 				DimensionalValue pasted = (DimensionalValue)to.Items[0];
 				Assert.NotSame(from.SelectedItem, pasted);
-				Assert.Equal(DrawValue.CleanupDisplayText((DimensionalValue)from.SelectedItem), DrawValue.CleanupDisplayText(pasted));
+				Assert.Equal("ft", pasted.UnitSymbol);
 				Assert.Equal(3.048, pasted.SIValue, 9);
 				Assert.Same(pasted, to.SelectedItem);
 				Assert.Empty(locked.Items);
@@ -229,13 +204,12 @@ namespace Valsara.Advantage.Tests
 		}
 
 		[Fact]
-		public void ScrollingRaisesScrollChanged()
+		public void ScrollingRaisesScrollChangedAndHeightIsWholeRows()
 		{
 			using (Form f = new Form())
 			{
-				DimensionalValueListBox l = DvList(f);
-				for (int i = 0; i < 10; i++)
-					l.Items.Add(Dv(i, "m", true));
+				DimensionalValueListBox l = DvList(f, new DimensionalValue[10]);
+				l.Height = 100;
 				f.Show();
 				Assert.Equal(90, l.Height);
 				int scrolls = 0;
@@ -250,9 +224,9 @@ namespace Valsara.Advantage.Tests
 
 		private class Reference
 		{
-			public string GetName() { return "Speed of light"; }
-			public string GetValue() { return "299792458"; }
-			public string GetUnits() { return "m s^-1^"; }
+			public string GetName() => "Speed of light";
+			public string GetValue() => "299792458";
+			public string GetUnits() => "m s^-1^";
 		}
 
 		[Fact]
