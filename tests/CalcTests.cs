@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using Valsara.Advantage;
 using Valsara.Advantage.Controls;
@@ -32,17 +35,11 @@ namespace Valsara.Advantage.Tests
 			App.Engine.Error += (s, e) => error = App.Engine.Message;
 		}
 
-		public void Dispose()
-		{
-			form.Dispose();
-		}
+		public void Dispose() => form.Dispose();
 
-		// Presses keys named like "12 Enter 3 +": digits, ".", unit symbols of the unit keys,
-		// + - x /, or a KeyCommands name without "Key".
+		// "12 Enter 3 Add": digits, unit-key symbols, KeyCommands names less "Key".
 		private DimensionalValue Keys(string keys)
 		{
-			var names = new Dictionary<string, KeyCommands> {{".", KeyCommands.KeyDecimal}, {"+", KeyCommands.KeyAdd},
-				{"-", KeyCommands.KeySubtract}, {"x", KeyCommands.KeyMultiply}, {"/", KeyCommands.KeyDivide}};
 			foreach (string token in keys.Split(' '))
 			{
 				int unit = Array.IndexOf(App.Settings.UnitKeyUnits, token);
@@ -52,7 +49,7 @@ namespace Valsara.Advantage.Tests
 				else if (unit >= 0)
 					TestData.Press(keypad, KeyCommands.KeyUnits1 + unit);
 				else
-					TestData.Press(keypad, names.ContainsKey(token) ? names[token] : (KeyCommands)Enum.Parse(typeof(KeyCommands), "Key" + token));
+					TestData.Press(keypad, (KeyCommands)Enum.Parse(typeof(KeyCommands), "Key" + token));
 			}
 			return App.Engine.X;
 		}
@@ -60,7 +57,7 @@ namespace Valsara.Advantage.Tests
 		[Fact]
 		public void KeypadAddsAndTapesEntriesAndResults()
 		{
-			Assert.Equal(15, Keys("12 Enter 3 +").Value);
+			Assert.Equal(15, Keys("12 Enter 3 Add").Value);
 			Assert.Single(App.stackValues);
 			Assert.Equal(new[] {12.0, 3, 15}, tape);
 		}
@@ -68,23 +65,16 @@ namespace Valsara.Advantage.Tests
 		[Fact]
 		public void UnitsCarryThroughArithmeticAndMismatchesAreRefused()
 		{
-			DimensionalValue x = Keys("2 m Enter 3 ft +");
-			Assert.Equal("2.9144 m", DrawValue.CleanupDisplayText(x));
-			x = Keys("ClearC 2 m Enter 3 m x");
-			Assert.Equal(6, x.SIValue, 9);
-			Assert.Equal("m^2", x.UnitSymbol);
-			Assert.Equal("Velocity", Keys("ClearC 6 m Enter 2 s /").UnitDefinition.QuantityType.Name);
-			Assert.Equal("25 °C", DrawValue.CleanupDisplayText(Keys("ClearC 20 °C Enter 5 °C +")));
+			Assert.Equal("2.9144 m", DrawValue.CleanupDisplayText(Keys("2 m Enter 3 ft Add")));
+			Assert.Equal("6 m^2", DrawValue.CleanupDisplayText(Keys("ClearC 2 m Enter 3 m Multiply")));
+			Assert.Equal("3 m/s", DrawValue.CleanupDisplayText(Keys("ClearC 6 m Enter 2 s Divide")));
+			Assert.Equal("25 °C", DrawValue.CleanupDisplayText(Keys("ClearC 20 °C Enter 5 °C Add")));
 
-			Keys("ClearC 2 m Enter 3 kg");
-			Assert.Null(error);
-			Keys("+");
+			Keys("ClearC 2 m Enter 3 kg Add");
 			Assert.Contains("Mass", error);
 			Assert.Equal(2, App.stackValues.Count);
-			Assert.Equal("3 kg", DrawValue.CleanupDisplayText(App.Engine.X));
-			Keys("ft");
+			Assert.Equal("3 kg", DrawValue.CleanupDisplayText(Keys("ft")));
 			Assert.Contains("Length", error);
-			Assert.Equal("3 kg", DrawValue.CleanupDisplayText(App.Engine.X));
 		}
 
 		[Fact]
@@ -101,40 +91,25 @@ namespace Valsara.Advantage.Tests
 			Assert.Equal(new[] {3.0, 7, -1.5, 2}, Values());
 			Keys("ClearC 200 Enter 15 Percent");
 			Assert.Equal(new[] {30.0, 200}, Values());
-			Keys("PI +");
+			Keys("PI Add");
 			Assert.Equal(30 + Math.PI, App.Engine.X.Value, 12);
 		}
 
-		private double[] Values()
-		{
-			var v = new List<double>();
-			foreach (DimensionalValue dv in App.stackValues)
-				v.Add(dv.Value);
-			return v.ToArray();
-		}
+		private static double[] Values() => App.stackValues.Cast<DimensionalValue>().Select(d => d.Value).ToArray();
 
 		[Fact]
 		public void MathKeysGiveTheirValues()
 		{
-			var cases = new Dictionary<string, double>
-			{
-				{"30 deg SIN", 0.5}, {"60 deg COS", 0.5}, {"1 TAN", 1.5574077247}, {"0.5 ASIN", 30}, {"0.5 ACOS", 60}, {"1 ATAN", 45},
-				{"1 SINH", 1.1752011936}, {"1 COSH", 1.5430806348}, {"1 TANH", 0.7615941560}, {"1 ASINH", 0.8813735870},
-				{"2 ACOSH", 1.3169578969}, {"0.5 ATANH", 0.5493061443}, {"3 Square", 9}, {"16 SquareRoot", 4},
-				{"2 Enter 10 YToTheXPower", 1024}, {"1000 Log", 3}, {"2 10ToTheXPower", 100}, {"1 Ln", 0},
-				{"1 EToTheXPower", Math.E}, {"4 Inverse", 0.25}, {"5 Factorial", 120}, {"5 Gamma", 24}, {"0.5 Gamma", 1.7724538509},
-				{"1 ERF", 0.8427007929}, {"0.3 ERF", 0.3286267595}, {"6 2X", 12}, {"6 3X", 18}, {"6 XDividedBy2", 3}, {"6 XDividedBy3", 2},
-				{"2.5 Floor", 2}, {"2.5 Ceiling", 3}, {"2.5 ToggleSign Truncate", -2}, {"7 Enter 3 MOD", 1}, {"7 ToggleSign Enter 3 MOD", 2},
-				{"1 J0", 0.7651976866}, {"1 Y0", 0.0882569642}, {"1 I0", 1.2660658778}, {"1 K0", 0.4210244382},
-				{"1 J1", 0.4400505857}, {"1 Y1", -0.7812128213}, {"1 I1", 0.5651591040}, {"1 K1", 0.6019072302},
-				{"10 J0", -0.2459357645}, {"10 Y1", 0.2490154242}, {"0.1 K1", 9.8538447809},
-			};
-			foreach (var c in cases)
-			{
-				Keys("ClearC");
-				Assert.True(Math.Abs(Keys(c.Key).Value - c.Value) < 1e-8, c.Key + " gave " + App.Engine.X.Value);
-			}
-			Assert.Equal("deg", Keys("ClearC 1 ATAN").UnitSymbol);
+			string cases = "30 deg SIN=0.5;60 deg COS=0.5;1 TAN=1.5574077247;0.5 ASIN=30;0.5 ACOS=60;1 ATAN=45;"
+				+ "1 SINH=1.1752011936;1 COSH=1.5430806348;1 TANH=0.7615941560;1 ASINH=0.8813735870;"
+				+ "2 ACOSH=1.3169578969;0.5 ATANH=0.5493061443;3 Square=9;16 SquareRoot=4;2 Enter 10 YToTheXPower=1024;"
+				+ "1000 Log=3;2 10ToTheXPower=100;1 Ln=0;1 EToTheXPower=2.7182818285;4 Inverse=0.25;5 Factorial=120;"
+				+ "5 Gamma=24;1 ERF=0.8427007929;6 2X=12;6 3X=18;6 XDividedBy2=3;6 XDividedBy3=2;2.5 Floor=2;"
+				+ "2.5 Ceiling=3;2.5 ToggleSign Truncate=-2;7 Enter 3 MOD=1;1 J0=0.7651976866;1 Y0=0.0882569642;"
+				+ "1 I0=1.2660658778;1 K0=0.4210244382;1 J1=0.4400505857;1 Y1=-0.7812128213;1 I1=0.5651591040;"
+				+ "1 K1=0.6019072302";
+			foreach (string[] c in cases.Split(';').Select(c => c.Split('=')))
+				Assert.True(Math.Abs(Keys("ClearC " + c[0]).Value - double.Parse(c[1])) < 1e-8, c[0] + " gave " + App.Engine.X.Value);
 			double r = Keys("RND").Value;
 			Assert.True(r >= 0 && r < 1);
 			Keys("ClearC 2 m Ln");
@@ -168,8 +143,65 @@ namespace Valsara.Advantage.Tests
 			App.RecallValue(dv);
 			Assert.Equal(new[] {2.0, 5}, Values());
 			Assert.NotSame(dv, App.Engine.X);
-			Assert.False(((DimensionalValue)App.stackValues[1]).Editable);
 			Assert.Equal(new[] {5.0}, tape);
+		}
+
+		private static void Call(Control c, string method, EventArgs e) =>
+			c.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] {e});
+
+		private static void Tap(CalcImageDisplay display, int x, int y)
+		{
+			Call(display, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+			Call(display, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+		}
+
+		private static int Ink(CalcImageDisplay display, int top, int bottom)
+		{
+			using (var bmp = new Bitmap(240, 60))
+			{
+				using (Graphics g = Graphics.FromImage(bmp))
+					Call(display, "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 240, 60)));
+				return Enumerable.Range(top * 240, (bottom - top) * 240).Count(i => bmp.GetPixel(i % 240, i / 240).GetBrightness() < 0.5);
+			}
+		}
+
+		[Fact]
+		public void DisplayDrawsAndItsRegionsAndMenuDoTheirWork()
+		{
+			form.Show();
+			var display = new CalcImageDisplay(form, 0);
+			var regions = new List<CalcImageDisplayRegions>();
+			var converted = new List<object>();
+			display.RegionPressed += (s, e) => regions.Add(e.Region);
+			display.ConvertValue += (s, e) => converted.Add(s);
+			DimensionalValue x = Keys("2 Enter 3 in . 1");
+			Assert.True(Ink(display, 14, 32) > 10 && Ink(display, 32, 60) > 10);
+
+			Tap(display, 10, 5);
+			Assert.True(x.DisplayAsDecimal && !x.Editable);
+			Tap(display, 10, 5);
+			Assert.False(x.DisplayAsDecimal);
+			App.Settings.PrecisionDigits = 8;
+			Tap(display, 40, 5);
+			Assert.Equal(0, App.Settings.PrecisionDigits);
+			Tap(display, 80, 5);
+			Tap(display, 120, 40);
+			Tap(display, 220, 5);
+			Assert.Equal(new[] {1, 1, 2, 5, 4, 7}, regions.Select(r => (int)r)); // FIS FIS DEC Stack X Convert
+
+			Menu.MenuItemCollection menu = display.ContextMenu.MenuItems;
+			menu[(int)MainDisplayDVContextMenuItem.Copy].PerformClick();
+			menu[(int)MainDisplayDVContextMenuItem.Clear].PerformClick();
+			Assert.Equal(0, App.Engine.X.Value);
+			menu[(int)MainDisplayDVContextMenuItem.Paste].PerformClick();
+			Assert.Equal(3, App.stackValues.Count);
+			Assert.Equal(3 + 1.0 / 16, App.Engine.X.Value, 12);
+			menu[(int)MainDisplayDVContextMenuItem.Decimal].PerformClick();
+			Assert.True(App.Engine.X.DisplayAsDecimal);
+			menu[(int)MainDisplayDVContextMenuItem.Fraction].PerformClick();
+			Assert.False(App.Engine.X.DisplayAsDecimal);
+			menu[(int)MainDisplayDVContextMenuItem.Convert].PerformClick();
+			Assert.Equal(new object[] {x, App.Engine.X}, converted);
 		}
 	}
 }

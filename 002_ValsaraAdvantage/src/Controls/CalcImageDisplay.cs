@@ -156,7 +156,9 @@ namespace Valsara.Advantage.Controls
 		{
 			DimensionalValue x = App.Engine.X;
 			foreach (MenuItem item in ContextMenu.MenuItems)
-				item.Enabled = x != null || item.Index == (int)MainDisplayDVContextMenuItem.Paste;
+				item.Enabled = x != null;
+			Windows.Forms.IDataObject data = Windows.Forms.Clipboard.GetDataObject();
+			ContextMenu.MenuItems[(int)MainDisplayDVContextMenuItem.Paste].Enabled = data != null && data.GetDataPresent(ClipboardFormat);
 			ContextMenu.MenuItems[(int)MainDisplayDVContextMenuItem.Decimal].Checked = x != null && x.DisplayAsDecimal;
 			ContextMenu.MenuItems[(int)MainDisplayDVContextMenuItem.Fraction].Checked = x != null && !x.DisplayAsDecimal;
 		}
@@ -184,12 +186,28 @@ namespace Valsara.Advantage.Controls
 			}
 		}
 
-		private void CopyX()
+		private static string ClipboardFormat
 		{
+			get {return Windows.Forms.ClipboardFormats.SerializableDimensionalValue.ToString();}
 		}
 
+		// Puts a copy of X (its entry finished) on the program's clipboard.
+		private void CopyX()
+		{
+			App.Engine.FinishEntry();
+			if (App.Engine.X == null)
+				return;
+			Windows.Forms.DataObject data = new Windows.Forms.DataObject();
+			data.SetData(ClipboardFormat, App.Engine.X.Copy());
+			Windows.Forms.Clipboard.SetDataObject(data);
+		}
+
+		// Puts a copy of the clipboard value in X, lifting the stack.
 		private void PasteX()
 		{
+			Windows.Forms.IDataObject data = Windows.Forms.Clipboard.GetDataObject();
+			if (data != null && data.GetDataPresent(ClipboardFormat))
+				App.Engine.RecallValue((DimensionalValue)data.GetData(ClipboardFormat));
 		}
 	}
 }
