@@ -174,6 +174,8 @@ namespace Valsara.Advantage
 			DimensionalValue copy = value.Copy();
 			copy.Editable = false;
 			copy.EditText = null;
+			if (copy.UnitDefinition == null)
+				copy.UnitDefinition = App.QuantityTypes["Number"].UnitDefinitions["DEC"];
 			App.stackValues.Insert(0, copy);
 			liftDisabled = false;
 			Redraw();
