@@ -19,10 +19,6 @@ namespace Valsara.Advantage.Tests
 		{
 			TestData.Fresh();
 			App.stackValues.Clear();
-			App.Settings.DisplayMiniKeypad = new bool[] {true, true, true, true, true, true, true, true, true};
-			App.Settings.MainTabOrder = new int[] {0, 1, 8, 2, 3, 4, 5, 6};
-			App.WinSettings.TopMost = false;
-			App.Settings.MemoryStackSize = 10;
 			form = new frmMain();
 			form.Show();
 		}

@@ -835,7 +835,7 @@ namespace Valsara.Advantage.Forms
 			frmUnitButtons dlg = new frmUnitButtons();
 			if (dlg.ShowDialog(this) == DialogResult.OK)
 			{
-				miniKeypads[(int) CalcMiniTabIndexes.Units].Invalidate();
+				miniKeypads[(int) CalcMiniTabIndexes.Units].RedrawKeys();
 			}
 			dlg.Dispose();
 		}
