@@ -530,6 +530,8 @@ namespace Valsara.Advantage.Forms
 			switch (e.Key)
 			{
 				case KeyCommands.KeyStatisticsStore:
+					App.Engine.FinishEntry();
+					displayMain.Invalidate();
 					if (App.Engine.X != null)
 					{
 						DimensionalValue x = App.Engine.X.Copy();
@@ -606,6 +608,9 @@ namespace Valsara.Advantage.Forms
 		private void ProcessMemoryAction(DimensionalValue forAction)
 		{
 			int slot = memoryDVList.Items.IndexOf(forAction);
+			// A value being typed is finished first, so the next digit starts a new one.
+			App.Engine.FinishEntry();
+			displayMain.Invalidate();
 			DimensionalValue x = App.Engine.X;
 			if (slot >= 0)
 			{
