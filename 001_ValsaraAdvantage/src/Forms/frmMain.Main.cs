@@ -186,8 +186,6 @@ namespace Valsara.Advantage.Forms
 			timersControl = new Timers();
 			timersControl.ConvertValue += new EventHandler(this.timersControl_ConvertValue);
 			Controls.Add(timersControl);
-			referencesControl = new References();
-			Controls.Add(referencesControl);
 
 			popupPanel = new Panel();
 			popupPanel.BorderStyle = BorderStyle.FixedSingle;
@@ -371,6 +369,10 @@ namespace Valsara.Advantage.Forms
 			{
 				InitFinancialControls();
 			}
+			if (selectedTab == MainTabTypes.Reference && referencesControl == null)
+			{
+				InitReferencesControl();
+			}
 			if (popupVisible)
 			{
 				HidePanelDialog();
@@ -412,7 +414,10 @@ namespace Valsara.Advantage.Forms
 			}
 			PlacePage(MainTabTypes.Statistics, statisticsKeypad, statisticsControl, top, bottom);
 			PlacePage(MainTabTypes.Timers, null, timersControl, top, bottom);
-			PlacePage(MainTabTypes.Reference, null, referencesControl, top, bottom);
+			if (referencesControl != null)
+			{
+				PlacePage(MainTabTypes.Reference, null, referencesControl, top, bottom);
+			}
 			if (solverControl != null)
 			{
 				PlacePage(MainTabTypes.Solver, solverKeypad, solverControl, top, bottom);
@@ -763,6 +768,16 @@ namespace Valsara.Advantage.Forms
 		}
 
 		/// <summary>
+		/// Builds the references page on first use (under Mono, a References control that is
+		/// hidden when the window first shows never appears later).
+		/// </summary>
+		private void InitReferencesControl()
+		{
+			referencesControl = new References();
+			Controls.Add(referencesControl);
+		}
+
+		/// <summary>
 		/// Builds the solver keypad and the geometry solver set; it runs once, while solverControl
 		/// is still null.
 		/// </summary>
@@ -824,6 +839,10 @@ namespace Valsara.Advantage.Forms
 					if (selectedTab == MainTabTypes.Financial && financialControl == null)
 					{
 						InitFinancialControls();
+					}
+					if (selectedTab == MainTabTypes.Reference && referencesControl == null)
+					{
+						InitReferencesControl();
 					}
 					SaveCurrentValues(sw);
 				}
