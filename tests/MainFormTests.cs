@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Valsara.Advantage.Controls;
 using Valsara.Advantage.Enums;
 using Valsara.Advantage.Forms;
+using Valsara.Advantage.Solvers;
 using Xunit;
 
 namespace Valsara.Advantage.Tests
@@ -105,6 +106,8 @@ namespace Valsara.Advantage.Tests
 			Assert.False(Get<Control>("mainKeypad").Visible);
 			Assert.True(Get<MenuItem>("miTabStatistics").Checked);
 			Assert.False(Get<MenuItem>("miTabKeypad").Checked);
+			Click("miTabTimers_Click");
+			Assert.True(Get<Control>("timersControl").Visible && !Get<Control>("statisticsControl").Visible);
 
 			CalcImageTabs tabs = Get<CalcImageTabs>("tabs");
 			((CalcImageTabs)tabs).SelectedTab = 3;
@@ -126,6 +129,34 @@ namespace Valsara.Advantage.Tests
 			TestData.Press(Get<CalcImageKeypad>("mainKeypad"), KeyCommands.KeyToggleKeypad);
 			Assert.False(App.Settings.DisplayMiniKeypad[(int)MainTabTypes.Keypad]);
 			Assert.False(Get<Control>("miniTabs").Visible);
+		}
+
+		[Fact]
+		public void KeypadsCalculateWithUnitsAndTheTapeRecalls()
+		{
+			CalcImageKeypad main = Get<CalcImageKeypad>("mainKeypad");
+			CalcImageKeypad[] mini = Get<CalcImageKeypad[]>("miniKeypads");
+			foreach (KeyCommands key in new[] {KeyCommands.Key2, KeyCommands.KeyEnter, KeyCommands.Key3, KeyCommands.KeyAdd})
+				TestData.Press(main, key);
+			Click("miTabMiniMath_Click");
+			TestData.Press(mini[1], KeyCommands.KeySquare);
+			Assert.Equal(25, App.Engine.X.SIValue, 9);
+			Click("miTabMiniUnits_Click");
+			TestData.Press(mini[0], KeyCommands.KeyUnits1);
+			Assert.Equal("m", App.Engine.X.UnitSymbol);
+
+			Click("miTabTape_Click");
+			Click("miTabMiniKeypad_Click");
+			TestData.Press(mini[3], KeyCommands.Key7);
+			Assert.Equal(7, App.Engine.X.Value);
+			DimensionalValueListBox tape = Get<DimensionalValueListBox>("tapeDVList");
+			Assert.True(tape.Items.Count >= 3);
+			tape.SelectedIndex = 0;
+			CalcImageKeypad tapeKeypad = Get<CalcImageKeypad>("tapeKeypad");
+			TestData.Press(tapeKeypad, KeyCommands.KeyRecall);
+			Assert.Equal(2, App.Engine.X.Value);
+			TestData.Press(tapeKeypad, KeyCommands.KeyClear);
+			Assert.Empty(tape.Items);
 		}
 
 		[Fact]
@@ -186,7 +217,15 @@ namespace Valsara.Advantage.Tests
 			solvers.MenuItems[2].PerformClick();
 			Assert.True(solvers.MenuItems[2].Checked && !solvers.MenuItems[0].Checked);
 			Click("miTabSolver_Click");
-			Assert.True(Get<Control>("solverControl").Visible);
+			SolverSet set = Get<SolverSet>("solverControl");
+			Assert.True(set.Visible);
+			set.SelectedSolver.SelectedIndex = 0;
+			App.RecallValue(Value(1, "m"));
+			CalcImageKeypad keypad = Get<CalcImageKeypad>("solverKeypad");
+			TestData.Press(keypad, KeyCommands.KeySolverSet);
+			Assert.Equal(1, set.SelectedSolver.Fields[0].DimensionalValue.SIValue);
+			TestData.Press(keypad, KeyCommands.KeyConvertUnits);
+			Assert.Contains("ft", Get<SuperscriptListBox>("unitsListBox").Items.Cast<object>());
 
 			Click("miTabFinancial_Click");
 			Assert.Equal(6, Get<MenuItem>("miFinancial").MenuItems.Count);
