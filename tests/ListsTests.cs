@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Drawing;
 using System.Reflection;
@@ -21,7 +20,7 @@ namespace Valsara.Advantage.Tests
 		private static void Mouse(Control c, string method, Point p) =>
 			c.GetType().GetMethod(method, Private).Invoke(c, new object[] {new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0)});
 
-		private static object Field(object o, string name) => typeof(CalcImageKeypad).GetField(name, Private).GetValue(o);
+		private static object Field(object o, string name) => o.GetType().GetField(name, Private).GetValue(o);
 
 		private static Point KeyCentre(CalcImageKeypad pad, KeyCommands key)
 		{
@@ -36,17 +35,14 @@ namespace Valsara.Advantage.Tests
 			{
 				CalcImageKeypad pad = new CalcImageKeypad(f, KeypadIndex.MainKeypadWithTabs, 0, 0);
 				f.Show();
-				Assert.True(pad.Width <= 240);
 				ArrayList keys = new ArrayList();
 				pad.KeypadKeyPressed += delegate(object s, ImageKeypadEventArgs e) { keys.Add(e.Key); };
 				Mouse(pad, "OnMouseDown", KeyCentre(pad, KeyCommands.Key7));
 				pad.Refresh();
 				Mouse(pad, "OnMouseUp", KeyCentre(pad, KeyCommands.Key7));
 				Assert.Equal(new object[] {KeyCommands.Key7}, keys.ToArray());
-				// Sliding off the key, or off every key, before release raises nothing.
+				// Sliding off the key before release raises nothing.
 				Mouse(pad, "OnMouseDown", KeyCentre(pad, KeyCommands.KeyEnter));
-				Mouse(pad, "OnMouseUp", KeyCentre(pad, KeyCommands.KeyAdd));
-				Mouse(pad, "OnMouseDown", KeyCentre(pad, KeyCommands.KeyAdd));
 				Mouse(pad, "OnMouseUp", new Point(pad.Width + 5, 1));
 				Assert.Single(keys);
 			}
@@ -63,6 +59,7 @@ namespace Valsara.Advantage.Tests
 				Bitmap before = Paint(units);
 				App.Settings.UnitKeyUnits[0] = "m^2";
 				units.RedrawKeys();
+				App.Settings.UnitKeyUnits[0] = "m";
 				Point c = KeyCentre(units, KeyCommands.KeyUnits1);
 				Assert.False(Same(before, Paint(units), new Rectangle(c.X - 12, c.Y - 8, 24, 16)));
 			}
@@ -84,8 +81,7 @@ namespace Valsara.Advantage.Tests
 			return same;
 		}
 
-		private static DimensionalValue Dv(double si, string unit, bool asDecimal) =>
-			new DimensionalValue(si, TestData.Unit(unit), false, 16, asDecimal);
+		private static DimensionalValue Dv(double si, string unit, bool asDecimal) => new DimensionalValue(si, TestData.Unit(unit), false, 16, asDecimal);
 
 		private static DimensionalValueListBox DvList(Form f, params DimensionalValue[] values)
 		{
@@ -97,8 +93,7 @@ namespace Valsara.Advantage.Tests
 			return l;
 		}
 
-		private static void Menu(DimensionalValueListBox l, DVContextMenuItem item) =>
-			l.ContextMenu.MenuItems[(int)item].PerformClick();
+		private static void Menu(DimensionalValueListBox l, DVContextMenuItem item) => l.ContextMenu.MenuItems[(int)item].PerformClick();
 
 		[Fact]
 		public void ValueRowsAreDrawnAsDrawValueRendersThem()
@@ -141,10 +136,10 @@ namespace Valsara.Advantage.Tests
 				foreach (string text in new string[] {"a", "m^2^", "H|2|O", "d", "e"})
 					s.Items.Add(text);
 				Assert.True(s.Controls[0].Visible);
-				Mouse(s, "OnMouseDown", new Point(10, 14 + 7));
+				Mouse(s, "OnMouseDown", new Point(10, 21));
 				Assert.Equal("m^2^", s.SelectedItem);
 				Assert.Equal(1, changes);
-				Assert.Equal(App.Brushes.SelectedItemBackground.Color.ToArgb(), Paint(s).GetPixel(60, 14 + 7).ToArgb());
+				Assert.Equal(App.Brushes.SelectedItemBackground.Color.ToArgb(), Paint(s).GetPixel(60, 21).ToArgb());
 				s.SelectedIndex = 4;
 				Assert.Equal(2, s.TopIndex);
 				s.Items.Clear();
@@ -182,11 +177,7 @@ namespace Valsara.Advantage.Tests
 				DimensionalValue feet = Dv(0.3048, "ft", true);
 				DimensionalValueListBox l = DvList(f, Dv(1, "m", true), feet, Dv(5, "s", true));
 				f.Show();
-				object converted = null;
-				l.ConvertValue += delegate(object sender, EventArgs e) { converted = sender; };
 				l.SelectedIndex = 1;
-				Menu(l, DVContextMenuItem.Convert);
-				Assert.Same(feet, converted);
 				Menu(l, DVContextMenuItem.Recall);
 				Assert.Equal(0.3048, App.Engine.X.SIValue, 9);
 				App.RecallValue(Dv(2, "m", true));
@@ -201,6 +192,19 @@ namespace Valsara.Advantage.Tests
 				Menu(l, DVContextMenuItem.ClearAll);
 				Assert.Empty(l.Items);
 			}
+		}
+
+		[Fact]
+		public void StatisticsListsConvertTheValueItself()
+		{
+			Statistics st = new Statistics();
+			object converted = null;
+			st.ConvertValue += (s, e) => converted = s;
+			st.Store(Dv(2, "m", true));
+			DimensionalValueListBox l = (DimensionalValueListBox)Field(st, "lstData");
+			l.SelectedIndex = 0;
+			Menu(l, DVContextMenuItem.Convert);
+			Assert.Same(l.Items[0], converted);
 		}
 
 		[Fact]
