@@ -226,12 +226,7 @@ namespace Valsara.Advantage.Tests
 			}
 		}
 
-		private class Reference
-		{
-			public string GetName() => "Speed of light";
-			public string GetValue() => "299792458";
-			public string GetUnits() => "m s^-1^";
-		}
+		private static object Reference() => new References.ReferenceDetail("Speed of light", "", "", false, "299792458", "m s^-1^", null, "");
 
 		[Fact]
 		public void ReferenceRowsShowNameValueAndUnits()
@@ -243,8 +238,8 @@ namespace Valsara.Advantage.Tests
 				f.Controls.Add(r);
 				f.Show();
 				Bitmap empty = Paint(r);
-				r.Items.Add(new Reference());
-				r.Items.Insert(0, new Reference());
+				r.Items.Add(Reference());
+				r.Items.Insert(0, Reference());
 				Assert.False(Same(empty, Paint(r), new Rectangle(0, 18, 240, 18)));
 				Mouse(r, "OnMouseDown", new Point(5, 20));
 				Assert.Same(r.Items[1], r.SelectedItem);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 
 namespace Valsara.Advantage.Controls
@@ -39,23 +38,13 @@ namespace Valsara.Advantage.Controls
 			SolidBrush background = new SolidBrush(BackColor);
 			e.Graphics.FillRectangle((e.State & DrawItemState.Selected) != 0 ? App.Brushes.SelectedItemBackground : background, e.Bounds);
 			background.Dispose();
-			object item = BaseItems[e.Index];
-			string value = (Read(item, "GetValue") + " " + Read(item, "GetUnits")).Trim();
+			References.IReferenceItem item = (References.IReferenceItem)BaseItems[e.Index];
+			string value = (item.GetValue() + " " + item.GetUnits()).Trim();
 			Rectangle r = new Rectangle(e.Bounds.X + 2, e.Bounds.Y, e.Bounds.Width - 4, e.Bounds.Height);
 			int valueWidth = (int)e.Graphics.MeasureString(value.Replace("^", "").Replace("|", ""), App.Fonts.Regular8).Width + 4;
-			DrawText.DrawString(e.Graphics, value, App.Fonts.Regular8, App.Brushes.Black, r, Enums.ContentAlignment.MiddleRight, false, true);
-			DrawText.DrawString(e.Graphics, Read(item, "GetName"), App.Fonts.Regular8, App.Brushes.Black,
+			DrawText.DrawString(e.Graphics, value, App.Fonts.Regular8, App.Brushes.Black, r, Enums.ContentAlignment.MiddleRight, false, false);
+			DrawText.DrawString(e.Graphics, item.GetName(), App.Fonts.Regular8, App.Brushes.Black,
 				new Rectangle(r.X, r.Y, Math.Max(0, r.Width - valueWidth), r.Height), Enums.ContentAlignment.MiddleLeft, false, true);
-		}
-
-		/// <summary>
-		/// Calls one of References.IReferenceItem's text methods on the item; by reflection while
-		/// References.cs is not in the build.
-		/// </summary>
-		private static string Read(object item, string method)
-		{
-			MethodInfo m = item.GetType().GetMethod(method, Type.EmptyTypes);
-			return (m == null) ? "" : (string)m.Invoke(item, null);
 		}
 	}
 }
