@@ -249,7 +249,7 @@ namespace Valsara.Advantage.Forms
 			AddMenuItem(m.MenuItems, "Set &Tab Order...", new EventHandler(this.handleSetTabOrderClick));
 			miOptionsTopMost = AddMenuItem(m.MenuItems, "Always on T&op", new EventHandler(this.handleTopMostClick));
 
-			m = AddMenuItem(mainMenu.MenuItems, "&?", null);
+			m = AddMenuItem(mainMenu.MenuItems, "&Help", null);
 			AddMenuItem(m.MenuItems, "&About...", new EventHandler(this.miAbout_Click));
 		}
 
