@@ -53,7 +53,7 @@ namespace Valsara.Advantage.Tests
 		{
 			using (Form f = new Form())
 			{
-				Assert.Equal(new Size(120, 26), new CalcImageKeypad(f, KeypadIndex.Stopwatch, 0, 0).Size);
+				Assert.Equal(new Size(104, 26), new CalcImageKeypad(f, KeypadIndex.Stopwatch, 0, 0).Size);
 				CalcImageKeypad units = new CalcImageKeypad(f, KeypadIndex.MiniUnits, 30, 0);
 				f.Show();
 				Bitmap before = Paint(units);

@@ -248,6 +248,8 @@ namespace Valsara.Advantage
 				Bitmap b = new Bitmap(16, 16);
 				Graphics g = Graphics.FromImage(b);
 				g.Clear(TransparentColor);
+				// No smoothing, so no edge pixels take the transparent colour's tint.
+				g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.SingleBitPerPixelGridFit;
 				StringFormat sf = new StringFormat();
 				sf.Alignment = StringAlignment.Center;
 				sf.LineAlignment = StringAlignment.Center;

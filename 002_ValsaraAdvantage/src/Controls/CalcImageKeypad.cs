@@ -243,11 +243,14 @@ namespace Valsara.Advantage.Controls
 					AddRow(new KeyCommands[] {KeyCommands.KeyStatisticsStore, KeyCommands.KeyRecall, KeyCommands.KeyClear}, "Σ+ RCL Clr");
 					break;
 				case KeypadIndex.Stopwatch:
+					// Narrow keys leave the seconds digits of the time clear.
+					keyWidth = 26;
 					keyHeight = 26;
 					AddRow(new KeyCommands[] {KeyCommands.KeyTimerStart, KeyCommands.KeyTimerStop, KeyCommands.KeyTimerLap,
 						KeyCommands.KeyTimerReset}, "Start Stop Lap Reset");
 					break;
 				case KeypadIndex.CountdownTimer:
+					keyWidth = 26;
 					keyHeight = 26;
 					AddRow(new KeyCommands[] {KeyCommands.KeyTimerSet, KeyCommands.KeyTimerStart, KeyCommands.KeyTimerStop,
 						KeyCommands.KeyTimerReset}, "Set Start Stop Reset");
