@@ -39,9 +39,10 @@ namespace Valsara.Advantage
 
 		/// <summary>
 		/// Draws text in rect by the alignment, wrapping at spaces when wrap is set and keeping
-		/// to rect when clip is set; returns the height drawn.
+		/// within rect's left and right edges when clipWidth is set (the lines may run below rect);
+		/// returns the height drawn.
 		/// </summary>
-		public static float DrawString(Graphics graphics, string text, Font font, SolidBrush brush, Rectangle rect, Enums.ContentAlignment alignment, bool wrap, bool clip)
+		public static float DrawString(Graphics graphics, string text, Font font, SolidBrush brush, Rectangle rect, Enums.ContentAlignment alignment, bool wrap, bool clipWidth)
 		{
 			Font small = GetSmallFont(font);
 			float lineHeight = graphics.MeasureString("Xg", font).Height;
@@ -87,8 +88,8 @@ namespace Valsara.Advantage
 				top += (rect.Height - height) / 2;
 			else if (name.StartsWith("Bottom"))
 				top += rect.Height - height;
-			if (clip)
-				graphics.SetClip(rect);
+			if (clipWidth)
+				graphics.SetClip(new RectangleF(rect.Left, Math.Min(rect.Top, top) - lineHeight, rect.Width, height + rect.Height + 2 * lineHeight));
 			foreach (ArrayList l in lines)
 			{
 				float width = 0;
@@ -108,7 +109,7 @@ namespace Valsara.Advantage
 				}
 				top += lineHeight;
 			}
-			if (clip)
+			if (clipWidth)
 				graphics.ResetClip();
 			return height;
 		}

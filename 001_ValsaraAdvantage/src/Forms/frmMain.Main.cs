@@ -90,7 +90,7 @@ namespace Valsara.Advantage.Forms
 		{
 			if (!new Registration().ValidateRegistration())
 			{
-				MessageBox.Show("The registration data could not be read; the program runs as an evaluation copy.", App.Title);
+				MessageBox.Show("The registration data could not be read. Please enter your serial number again.", App.Title);
 			}
 			if (App.RegistrationType == RegistrationType.Registered)
 			{
