@@ -357,9 +357,9 @@ namespace Valsara.Advantage.Forms
 		}
 
 		/// <summary>
-		/// Shows the selected page, building the solver sets on first use.
+		/// Builds the selected page's controls on its first use.
 		/// </summary>
-		private void UpdateTabs()
+		private void BuildPage()
 		{
 			if (selectedTab == MainTabTypes.Solver && solverControl == null)
 			{
@@ -373,6 +373,14 @@ namespace Valsara.Advantage.Forms
 			{
 				InitReferencesControl();
 			}
+		}
+
+		/// <summary>
+		/// Shows the selected page, building the solver sets on first use.
+		/// </summary>
+		private void UpdateTabs()
+		{
+			BuildPage();
 			if (popupVisible)
 			{
 				HidePanelDialog();
@@ -832,18 +840,7 @@ namespace Valsara.Advantage.Forms
 				foreach (int tab in App.Settings.MainTabOrder)
 				{
 					selectedTab = (MainTabTypes) tab;
-					if (selectedTab == MainTabTypes.Solver && solverControl == null)
-					{
-						InitSolverControls();
-					}
-					if (selectedTab == MainTabTypes.Financial && financialControl == null)
-					{
-						InitFinancialControls();
-					}
-					if (selectedTab == MainTabTypes.Reference && referencesControl == null)
-					{
-						InitReferencesControl();
-					}
+					BuildPage();
 					SaveCurrentValues(sw);
 				}
 			}
