@@ -38,9 +38,10 @@ namespace Valsara.Advantage.Controls
 			this.recHr = new Rectangle(20, 19, 34, 20);
 			this.recMin = new Rectangle(62, 19, 22, 20);
 			this.recSec = new Rectangle(92, 19, 22, 20);
-			this.timeRectangle = new Rectangle(1, 15, bounds.Width - 125, 28);
-
-			this.keyPad = new CalcImageKeypad(this, KeypadIndex.CountdownTimer, 15, bounds.Width - 121);
+			this.keyPad = new CalcImageKeypad(this, KeypadIndex.CountdownTimer, 15, 0);
+			// Pinned one pixel in from the right edge, as the Stopwatch keeps its keypad.
+			this.keyPad.Left = bounds.Width - this.keyPad.Width - 1;
+			this.timeRectangle = new Rectangle(1, 15, this.keyPad.Left - 4, 28);
 			this.keyPad.KeypadKeyPressed += new ImageKeypadEventHandler(keyPad_KeypadKeyPressed);
 
 			this.Bounds = bounds;
