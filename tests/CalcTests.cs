@@ -188,6 +188,10 @@ namespace Valsara.Advantage.Tests
 			Tap(display, 120, 40);
 			Tap(display, 220, 5);
 			Assert.Equal(new[] {1, 1, 2, 5, 4, 7}, regions.Select(r => (int)r)); // FIS FIS DEC Stack X Convert
+			var stack = (Rectangle)typeof(CalcImageDisplay).GetMethod("RegionBounds", BindingFlags.NonPublic | BindingFlags.Static)
+				.Invoke(null, new object[] {CalcImageDisplayRegions.Stack});
+			using (Graphics g = display.CreateGraphics())
+				Assert.True(g.MeasureString("Stack 12", App.Fonts.Regular8).Width <= stack.Width); // a depth of two digits shows whole
 
 			Menu.MenuItemCollection menu = display.ContextMenu.MenuItems;
 			menu[(int)MainDisplayDVContextMenuItem.Copy].PerformClick();

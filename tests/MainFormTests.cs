@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -49,27 +50,27 @@ namespace Valsara.Advantage.Tests
 			return new DimensionalValue(si, TestData.Unit(unit), false, 0, true);
 		}
 
-		/// <summary>On the next dialog that opens, ticks the check boxes and clicks the buttons named.</summary>
+		/// <summary>
+		/// On the next dialogs that open, in turn, ticks the check boxes, picks the list items and
+		/// clicks the buttons named; a button ends its dialog's part.
+		/// </summary>
 		static void Answer(params string[] controls)
 		{
+			Queue<string> todo = new Queue<string>(controls);
 			Timer timer = new Timer {Interval = 50};
 			timer.Tick += (s, e) =>
 			{
-				foreach (Form f in Application.OpenForms)
+				Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(o => o.Modal && o.Visible);
+				if (f == null) return;
+				if (controls.Length == 0) f.Close();
+				for (Control c; todo.Count > 0 && (c = Find(f, todo.Peek())) != null; )
 				{
-					if (f.Modal)
-					{
-						timer.Stop();
-						if (controls.Length == 0) f.Close();
-						foreach (string text in controls)
-						{
-							Control c = Find(f, text);
-							if (c is CheckBox) ((CheckBox)c).Checked = !((CheckBox)c).Checked;
-							else ((Button)c).PerformClick();
-						}
-						return;
-					}
+					string text = todo.Dequeue();
+					if (c is ListBox) ((ListBox)c).SelectedItem = text;
+					else if (c is CheckBox) ((CheckBox)c).Checked = !((CheckBox)c).Checked;
+					else { ((Button)c).PerformClick(); break; }
 				}
+				if (todo.Count == 0) timer.Stop();
 			};
 			timer.Start();
 		}
@@ -78,7 +79,7 @@ namespace Valsara.Advantage.Tests
 		{
 			foreach (Control c in parent.Controls)
 			{
-				if (c is ButtonBase && c.Text.Replace("&", "") == text) return c;
+				if (c is ButtonBase && c.Text.Replace("&", "") == text || c is ListBox && ((ListBox)c).Items.Contains(text)) return c;
 				Control found = Find(c, text);
 				if (found != null) return found;
 			}
@@ -101,6 +102,10 @@ namespace Valsara.Advantage.Tests
 		[Fact]
 		public void TabsMenusAndStripSwitchPagesAndMiniKeypads()
 		{
+			// From the start the mini keypad shown ends at the window's bottom, once the menu bar has wrapped.
+			CalcImageKeypad[] mini = Get<CalcImageKeypad[]>("miniKeypads");
+			int height = form.ClientSize.Height;
+			Assert.Equal(height, mini[0].Bottom);
 			Click("miTabStatistics_Click");
 			Assert.True(Get<Control>("statisticsControl").Visible);
 			Assert.False(Get<Control>("mainKeypad").Visible);
@@ -116,7 +121,9 @@ namespace Valsara.Advantage.Tests
 			Assert.True(Get<Control>("tapeDVList").Visible);
 			Assert.True(Get<MenuItem>("miTabTape").Checked);
 
-			CalcImageKeypad[] mini = Get<CalcImageKeypad[]>("miniKeypads");
+			Click("miTabMiniKeypad_Click");
+			Assert.Equal(height, mini[3].Bottom);
+			Assert.Equal(height, form.ClientSize.Height);
 			Click("miTabMiniMath_Click");
 			Assert.True(mini[1].Visible && !mini[0].Visible);
 			Assert.True(Get<MenuItem>("miTabMiniMath").Checked);
@@ -220,10 +227,15 @@ namespace Valsara.Advantage.Tests
 			SolverSet set = Get<SolverSet>("solverControl");
 			Assert.True(set.Visible);
 			set.SelectedSolver.SelectedIndex = 0;
-			App.RecallValue(Value(1, "m"));
+			CalcImageKeypad[] mini = Get<CalcImageKeypad[]>("miniKeypads");
+			TestData.Press(mini[3], KeyCommands.Key1);
+			TestData.Press(mini[0], KeyCommands.KeyUnits1);
 			CalcImageKeypad keypad = Get<CalcImageKeypad>("solverKeypad");
 			TestData.Press(keypad, KeyCommands.KeySolverSet);
 			Assert.Equal(1, set.SelectedSolver.Fields[0].DimensionalValue.SIValue);
+			TestData.Press(mini[3], KeyCommands.Key6); // Set finished the entry: 6 starts a new one
+			Assert.Equal("6 DEC", DrawValue.CleanupDisplayText(App.Engine.X));
+			Assert.Equal("1 m", DrawValue.CleanupDisplayText((DimensionalValue)Get<DimensionalValueListBox>("tapeDVList").Items[0]));
 			TestData.Press(keypad, KeyCommands.KeyConvertUnits);
 			Assert.Contains("ft", Get<SuperscriptListBox>("unitsListBox").Items.Cast<object>());
 
@@ -281,6 +293,10 @@ namespace Valsara.Advantage.Tests
 		{
 			App.RecallValue(Value(3, "m"));
 			TestData.Press(Get<CalcImageKeypad>("statisticsKeypad"), KeyCommands.KeyStatisticsStore);
+			App.RecallValue(Value(5, "kg"));
+			Answer("Change Current Value Units", "cm", "OK");
+			TestData.Press(Get<CalcImageKeypad>("statisticsKeypad"), KeyCommands.KeyStatisticsStore);
+			Assert.Equal("500 cm", DrawValue.CleanupDisplayText(App.Engine.X)); // X itself takes the new units
 			Click("miMiniKeypad_Click");
 			form.Close();
 			App.Settings.DisplayMiniKeypad[0] = true;
@@ -289,7 +305,7 @@ namespace Valsara.Advantage.Tests
 			using (frmMain next = new frmMain())
 			{
 				Statistics statistics = (Statistics)typeof(frmMain).GetField("statisticsControl", Any).GetValue(next);
-				Assert.Equal(1, statistics.ItemCount);
+				Assert.Equal(2, statistics.ItemCount);
 			}
 		}
 	}

@@ -159,6 +159,22 @@ namespace Valsara.Advantage.Tests
 		}
 
 		[Fact]
+		public void FinancialRowsDrawTheirFormulasAfterTheirNames()
+		{
+			CalcListImagePad pad = Build(SolverKind.TipCalculator).SelectedSolver.Controls.OfType<CalcListImagePad>().First();
+			Bitmap image = (Bitmap)typeof(CalcListImagePad).GetField("kpImage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pad);
+			int nameEnd;
+			using (Graphics g = Graphics.FromImage(new Bitmap(1, 1)))
+				nameEnd = 20 + (int)g.MeasureString("10% Tip", App.Fonts.Regular8).Width;
+			// Row B: "10% Tip" after its letter, then "=RA*0.1" in black up to the row's right edge.
+			int ink = 0;
+			for (int x = nameEnd; x < image.Width - 2; x++)
+				for (int y = 20; y < 34; y++)
+					if (image.GetPixel(x, y).GetBrightness() < 0.5) ink++;
+			Assert.True(ink > 20, ink.ToString());
+		}
+
+		[Fact]
 		public void RecallConvertClearAndSavedValues()
 		{
 			SolverSet set = Build(SolverKind.Sphere);

@@ -182,7 +182,7 @@ namespace Valsara.Advantage
 		}
 
 		/// <summary>
-		/// Ends the entry in X (if one is being typed) and hands it to the tape.
+		/// Ends the entry in X (if one is being typed), hands it to the tape and redraws X.
 		/// </summary>
 		public void FinishEntry()
 		{
@@ -192,6 +192,7 @@ namespace Valsara.Advantage
 			x.Editable = false;
 			x.EditText = null;
 			Tape(x);
+			Redraw();
 		}
 
 		/// <summary>

@@ -44,6 +44,7 @@ namespace Valsara.Advantage.Forms
 		private StreamReader streamToPrint;
 		private Font printFont;
 		private bool popupVisible = false;
+		private int clientHeight;
 		private bool loadingUnitsLists = false;
 		private UnitDefinition selectedUnitDefinition;
 		private QuantityType quantityTypeForUnitMenu;
@@ -199,14 +200,23 @@ namespace Valsara.Advantage.Forms
 			Controls.Add(popupPanel);
 
 			int miniHeight = miniTabs.Height + MiniKeypadHeight();
-			Size client = new Size(240, Math.Max(320, GetTabsTop() + mainKeypad.Height + miniHeight));
-			ClientSize = client;
-			// A menu bar that wraps to a second line takes its height from the client area.
-			if (ClientSize.Height < client.Height)
-			{
-				ClientSize = new Size(240, 2 * client.Height - ClientSize.Height);
-			}
+			clientHeight = Math.Max(320, GetTabsTop() + mainKeypad.Height + miniHeight);
+			ClientSize = new Size(240, clientHeight);
 			ResumeLayout(false);
+		}
+
+		/// <summary>
+		/// A menu bar that wraps to a second line, as it does when the window is created, takes
+		/// its height from the client area: the window grows back before the page is laid out.
+		/// </summary>
+		protected override void OnLoad(EventArgs e)
+		{
+			if (ClientSize.Height < clientHeight)
+			{
+				ClientSize = new Size(240, clientHeight);
+			}
+			ShowPage();
+			base.OnLoad(e);
 		}
 
 		private void InitializeMenu()
@@ -401,7 +411,7 @@ namespace Valsara.Advantage.Forms
 			bool mini = App.Settings.DisplayMiniKeypad[(int) selectedTab];
 			if (mini)
 			{
-				bottom -= miniTabs.Height + MiniKeypadHeight();
+				bottom -= miniTabs.Height + miniKeypads[(int) miniTabs.SelectedTab].Height;
 				miniTabs.Top = bottom;
 			}
 			miniTabs.Visible = mini;
@@ -547,9 +557,7 @@ namespace Valsara.Advantage.Forms
 					displayMain.Invalidate();
 					if (App.Engine.X != null)
 					{
-						DimensionalValue x = App.Engine.X.Copy();
-						x.Editable = false;
-						statisticsControl.Store(x);
+						statisticsControl.Store(App.Engine.X);
 					}
 					break;
 				case KeyCommands.KeyRecall:

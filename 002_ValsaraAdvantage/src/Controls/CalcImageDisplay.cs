@@ -41,9 +41,9 @@ namespace Valsara.Advantage.Controls
 			switch (region)
 			{
 				case CalcImageDisplayRegions.FIS:			return new Rectangle(0, 0, 24, 14);
-				case CalcImageDisplayRegions.DEC:			return new Rectangle(24, 0, 40, 14);
-				case CalcImageDisplayRegions.Stack:			return new Rectangle(64, 0, 44, 14);
-				case CalcImageDisplayRegions.UnitType:		return new Rectangle(108, 0, 96, 14);
+				case CalcImageDisplayRegions.DEC:			return new Rectangle(24, 0, 36, 14);
+				case CalcImageDisplayRegions.Stack:			return new Rectangle(60, 0, 56, 14);
+				case CalcImageDisplayRegions.UnitType:		return new Rectangle(116, 0, 88, 14);
 				case CalcImageDisplayRegions.ConvertUnits:	return new Rectangle(204, 0, 36, 14);
 				case CalcImageDisplayRegions.YValue:		return new Rectangle(0, 14, 240, 18);
 				case CalcImageDisplayRegions.XValue:		return new Rectangle(0, 32, 240, 28);

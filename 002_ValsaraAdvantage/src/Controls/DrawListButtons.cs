@@ -44,8 +44,8 @@ namespace Valsara.Advantage.Controls
 		}
 
 		/// <summary>
-		/// A solver row: the formula (or the row letter) in a button, then the name and note;
-		/// computed rows are shaded.
+		/// A solver row: the formula in a button, then the name and note; with lettered rows the
+		/// button holds the row letter and the formula follows the note. Computed rows are shaded.
 		/// </summary>
 		public void DrawButton(string formula, string name, string note, bool computed, int row)
 		{
@@ -78,7 +78,10 @@ namespace Valsara.Advantage.Controls
 				g.DrawString(key, App.Fonts.Regular8, App.Brushes.Black, keyRect.X + 1, keyRect.Y + 1);
 				g.ResetClip();
 				g.SetClip(r);
-				g.DrawString((name + " " + note).Trim(), App.Fonts.Regular8, App.Brushes.Black, keyRect.Right + 2, keyRect.Y + 1);
+				string text = (name + " " + note).Trim();
+				if (letteredRows)
+					text = (text + " " + formula).Trim();
+				g.DrawString(text, App.Fonts.Regular8, App.Brushes.Black, keyRect.Right + 2, keyRect.Y + 1);
 				g.ResetClip();
 			}
 		}

@@ -31,6 +31,8 @@ namespace Valsara.Advantage.Controls
 
 			this.selectedElement = this.byNumber[1];
 			this.BackColor = Color.White;
+			// A resize moves every cell, so the whole table is drawn again.
+			this.ResizeRedraw = true;
 		}
 
 		/// <summary>

@@ -39,7 +39,7 @@ namespace Valsara.Advantage.Controls
 			e.Graphics.FillRectangle((e.State & DrawItemState.Selected) != 0 ? App.Brushes.SelectedItemBackground : background, e.Bounds);
 			background.Dispose();
 			References.IReferenceItem item = (References.IReferenceItem)BaseItems[e.Index];
-			string value = (item.GetValue() + " " + item.GetUnits()).Trim();
+			string value = (item.GetValue() + " " + Constants.MarkupUnits(item.GetUnits())).Trim();
 			Rectangle r = new Rectangle(e.Bounds.X + 2, e.Bounds.Y, e.Bounds.Width - 4, e.Bounds.Height);
 			int valueWidth = (int)e.Graphics.MeasureString(value.Replace("^", "").Replace("|", ""), App.Fonts.Regular8).Width + 4;
 			DrawText.DrawString(e.Graphics, value, App.Fonts.Regular8, App.Brushes.Black, r, Enums.ContentAlignment.MiddleRight, false, false);

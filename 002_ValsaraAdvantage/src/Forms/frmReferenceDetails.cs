@@ -12,7 +12,7 @@ namespace Valsara.Advantage.Forms
 	/// </summary>
 	public class frmReferenceDetails : Form
 	{
-		private const int captionWidth = 76;
+		private int captionWidth = 76;
 
 		private References owner;
 		private References.ReferenceDetail[] details;
@@ -43,11 +43,14 @@ namespace Valsara.Advantage.Forms
 			this.Text = (details.Length > 0) ? details[0].LongName : "Details";
 
 			// Rows are as tall as their wrapped text and notes; a Recall button goes under them.
-			this.textWidth = 240 - captionWidth - 8;
+			// The captions column is as wide as its widest caption.
 			this.rowTops = new int[details.Length];
 			this.textHeights = new int[details.Length];
-			Bitmap scratch = new Bitmap(this.textWidth, 200);
+			Bitmap scratch = new Bitmap(240, 200);
 			Graphics graphics = Graphics.FromImage(scratch);
+			for (int i = 0; i < details.Length; i++)
+				this.captionWidth = Math.Max(this.captionWidth, (int)Math.Ceiling(graphics.MeasureString(details[i].Caption, App.Fonts.MemberLabel).Width));
+			this.textWidth = 240 - captionWidth - 8;
 			Font smallFont = DrawText.GetSmallFont(App.Fonts.Regular8);
 			int y = 4;
 			for (int i = 0; i < details.Length; i++)

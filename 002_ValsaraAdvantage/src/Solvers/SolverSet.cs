@@ -96,6 +96,7 @@ namespace Valsara.Advantage.Solvers
 			switch (e.Key)
 			{
 				case KeyCommands.KeySolverSet:
+					App.Engine.FinishEntry();
 					solver.SetValue(App.Engine.X);
 					break;
 				case KeyCommands.KeySolverRecall:
