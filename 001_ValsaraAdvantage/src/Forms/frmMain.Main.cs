@@ -554,7 +554,6 @@ namespace Valsara.Advantage.Forms
 			{
 				case KeyCommands.KeyStatisticsStore:
 					App.Engine.FinishEntry();
-					displayMain.Invalidate();
 					if (App.Engine.X != null)
 					{
 						statisticsControl.Store(App.Engine.X);
@@ -631,7 +630,6 @@ namespace Valsara.Advantage.Forms
 			int slot = memoryDVList.Items.IndexOf(forAction);
 			// A value being typed is finished first, so the next digit starts a new one.
 			App.Engine.FinishEntry();
-			displayMain.Invalidate();
 			DimensionalValue x = App.Engine.X;
 			if (slot >= 0)
 			{
