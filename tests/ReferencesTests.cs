@@ -79,6 +79,8 @@ namespace Valsara.Advantage.Tests
 
 			// Recalling from the recent tab neither adds nor reorders.
 			Show(2, "lstRecent", -1).SelectedIndex = 5;
+			Tap(refs, 60, 25); // its blank dropdown opens no group list
+			Assert.False(Get<SuperscriptListBox>("cboElementGroups").Visible);
 			var item = (References.IReferenceItem)recent.Items[5];
 			refs.Recall();
 			Assert.Same(item, recent.Items[5]);

@@ -455,8 +455,7 @@ namespace Valsara.Advantage.Controls
 			switch (mouseRegion)
 			{
 				case MouseRegions.Dropdown:
-					// Any tab other than Constants opens the element list here. The recent tab has
-					// no dropdown text, but a click on it still reaches this branch.
+					// The recent tab has no groups, so a click on its blank dropdown opens nothing.
 					if (this.selectedTab == 1)  // Constants group window
 					{
 						if (this.cboConstantGroups.Visible)
@@ -474,7 +473,7 @@ namespace Valsara.Advantage.Controls
 							this.cboConstantGroups.Focus();
 						}
 					}
-					else // Elements group window
+					else if (this.selectedTab == 0) // Elements group window
 					{
 						if (this.cboElementGroups.Visible)
 							this.cboElementGroups.Visible = false;
@@ -573,6 +572,7 @@ namespace Valsara.Advantage.Controls
 
 			// Create the image for a pressed button
 			buttonImagePressed = new Bitmap(buttonImage);
+			graphics.Dispose();
 			graphics = Graphics.FromImage(buttonImagePressed);
 
 			// Redo the generic button as pressed

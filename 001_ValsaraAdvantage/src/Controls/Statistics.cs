@@ -657,9 +657,12 @@ namespace Valsara.Advantage.Controls
 						if (this.lstData.SelectedItem != null)
 						{
 							this.lstData.Items.Remove(this.lstData.SelectedItem);
-							// Selection moves to the first remaining item.
+							// Selection moves to the first remaining item; with none left the
+							// results are emptied too, as Clear All does.
 							if (this.lstData.Items.Count > 0)
 								this.lstData.SelectedIndex = 0;
+							else
+								this.lstResults.Items.Clear();
 						}
 						App.PopCursor();
 						break;
@@ -787,7 +790,11 @@ namespace Valsara.Advantage.Controls
                 // The labels are drawn here as well, because refreshing the list does not repaint
                 // this control's label column.
                 if (this.tabs.SelectedTab == (int)Enums.StatTabs.Displayed)
-                    this.DrawResultLabels(this.CreateGraphics());
+                {
+                    Graphics graphics = this.CreateGraphics();
+                    this.DrawResultLabels(graphics);
+                    graphics.Dispose();
+                }
 			}
 			catch {}
 		}
@@ -864,7 +871,9 @@ namespace Valsara.Advantage.Controls
         /// </summary>
         private void lstResults_ScrollChanged(object sender, EventArgs e)
         {
-            this.DrawResultLabels(this.CreateGraphics());
+            Graphics graphics = this.CreateGraphics();
+            this.DrawResultLabels(graphics);
+            graphics.Dispose();
         }
 
         public override void Refresh()

@@ -165,13 +165,14 @@ namespace Valsara.Advantage.Forms
 		{
 			try
 			{
-				StreamWriter sw = new StreamWriter("Temp.Txt");
-				sw.WriteLine(App.Title);
-				sw.WriteLine("_________");
-				SaveCurrentValues(sw);
 				// The writer must be closed before the reader opens the same file, otherwise the
-				// text may still be buffered.
-				sw.Close();
+				// text may still be buffered; it is closed when writing fails too.
+				using (StreamWriter sw = new StreamWriter("Temp.Txt"))
+				{
+					sw.WriteLine(App.Title);
+					sw.WriteLine("_________");
+					SaveCurrentValues(sw);
+				}
 				streamToPrint = new StreamReader("Temp.Txt");
 				try
 				{
@@ -208,11 +209,12 @@ namespace Valsara.Advantage.Forms
 		{
 			try
 			{
-				StreamWriter sw = new StreamWriter("Temp.Txt");
-				sw.WriteLine(App.Title);
-				sw.WriteLine("_________");
-				SaveAllCurrentValues(sw);
-				sw.Close();
+				using (StreamWriter sw = new StreamWriter("Temp.Txt"))
+				{
+					sw.WriteLine(App.Title);
+					sw.WriteLine("_________");
+					SaveAllCurrentValues(sw);
+				}
 				streamToPrint = new StreamReader("Temp.Txt");
 				try
 				{
