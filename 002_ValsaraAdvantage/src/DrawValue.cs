@@ -20,7 +20,7 @@ namespace Valsara.Advantage
 			{
 														if (units.IndexOf("^") > 0)
 															{
-																														System.Drawing.Rectangle dr = new System.Drawing.Rectangle((int)(left + displayRect.Left), displayRect.Top, (int)(displayRect.Width - left), displayRect.Height);
+																														System.Drawing.Rectangle dr = new System.Drawing.Rectangle((int)left, displayRect.Top, (int)(displayRect.Right - left), displayRect.Height);
 																														DrawText.DrawString(graphics, units, displayFont, brush, dr, Enums.ContentAlignment.TopLeft, false, false);
 															}
 															else
@@ -35,7 +35,7 @@ namespace Valsara.Advantage
 			{
 														if (units.IndexOf("^") > 0)
 															{
-																														System.Drawing.Rectangle dr = new System.Drawing.Rectangle((int)(left + displayRect.Left), displayRect.Top, (int)(displayRect.Width - left), displayRect.Height);
+																														System.Drawing.Rectangle dr = new System.Drawing.Rectangle((int)left, displayRect.Top, (int)(displayRect.Right - left), displayRect.Height);
 																														DrawText.DrawString(graphics, units, displayFont, brush, dr, Enums.ContentAlignment.TopLeft, false, false);
 															}
 															else
@@ -499,7 +499,7 @@ namespace Valsara.Advantage
 											graphics.DrawString(parts[1], sFont, brush, imaginaryLeft, top - 2);
 											imaginaryLeft = left + (frac / 2 - fracWidthBottom / 2);
 											graphics.DrawString(parts[2], sFont, brush, imaginaryLeft, top + 2);
-											p = new System.Drawing.Pen(System.Drawing.Color.Black);
+											p = System.Drawing.Pens.Black;
 											int midHeight = displayRect.Height / 2 + displayRect.Top;
 											graphics.DrawLine(p, (int)left, midHeight, (int)(left + frac), midHeight);
 											left += frac;
@@ -508,10 +508,8 @@ namespace Valsara.Advantage
 											{
 													if (showUnits)
 													{
-													// textSize here still holds the denominator width
-													// (or the whole-part width when no fraction was
-													// drawn), not the full value width.
-													left += textSize.Width + offwidth;
+													// left is already past the whole part and fraction.
+													left += offwidth;
 													RenderUnits(units, displayRect, graphics, leftJustified, left, top, displayFont, brush);
 											}
 											}
@@ -591,7 +589,7 @@ namespace Valsara.Advantage
 											{
 													brush = baseBrush;
 											}											left -= frac;
-											p = new System.Drawing.Pen(System.Drawing.Color.Black);
+											p = System.Drawing.Pens.Black;
 											int midHeight = displayRect.Height / 2 + displayRect.Top - 1;
 											graphics.DrawLine(p, (int)left, midHeight, (int)(left + frac), midHeight);
 											}
@@ -652,11 +650,11 @@ namespace Valsara.Advantage
 													left += textSize.Width;
 											}
 											// Inches are drawn when nonzero, when editing, or when
-											// RemoveZeroInches is off. The step advances by
-											// textSize, which still holds the "feet' " width.
+											// RemoveZeroInches is off.
 											if ((parts[1] != "0") || (isEditable) || (!App.Settings.RemoveZeroInches))
 											{
 												drewZeroInches = true;
+												textSize = graphics.MeasureString(parts[1], displayFont);
 												graphics.DrawString(parts[1], displayFont, brush, left, top);
 												left += textSize.Width;
 											}
@@ -685,7 +683,7 @@ namespace Valsara.Advantage
 											graphics.DrawString(parts[2], sFont, brush, imaginaryLeft, top - 3);
 											imaginaryLeft = left + (frac / 2 - fracWidthBottom / 2);
 											graphics.DrawString(parts[3], sFont, brush, imaginaryLeft, top + 3);
-											p = new System.Drawing.Pen(System.Drawing.Color.Black);
+											p = System.Drawing.Pens.Black;
 											int midHeight = displayRect.Height / 2 + displayRect.Top;
 											graphics.DrawLine(p, (int)left, midHeight, (int)(left + frac), midHeight);
 											left += frac;
@@ -759,7 +757,7 @@ namespace Valsara.Advantage
 											{
 													brush = baseBrush;
 											}											left -= frac;
-											p = new System.Drawing.Pen(System.Drawing.Color.Black);
+											p = System.Drawing.Pens.Black;
 											int midHeight = displayRect.Height / 2 + displayRect.Top - 1;
 											graphics.DrawLine(p, (int)left, midHeight, (int)(left + frac), midHeight);
 											}
@@ -827,7 +825,9 @@ namespace Valsara.Advantage
 										// new 3-point-smaller font.
 										if ((DVF > 15) && (renderString.Length > 14))
 									{
-											measuredTextWidth = DrawText.DrawString(graphics, renderString, new System.Drawing.Font("Tahoma", DVF - 3, displayFont.Style), brush, displayRect, Enums.ContentAlignment.MiddleRight, false, false);
+											Font smallerFont = new System.Drawing.Font("Tahoma", DVF - 3, displayFont.Style);
+											measuredTextWidth = DrawText.DrawString(graphics, renderString, smallerFont, brush, displayRect, Enums.ContentAlignment.MiddleRight, false, false);
+											smallerFont.Dispose();
 									}
 									else
 									{
@@ -897,6 +897,11 @@ namespace Valsara.Advantage
 							measuredTextWidth = numberWidth;
 						}
 							break;
+				}
+				// A font made smaller above belongs to this draw alone.
+				if (bFont != displayFont)
+				{
+					bFont.Dispose();
 				}
 			}
 			catch

@@ -119,10 +119,9 @@ namespace Valsara.Advantage.Controls
 
 		private int GetTabPressed(int x, int y)
 		{
-			// With tabWidth 40: x=1..40 gives 0, x=41 gives 1, and x=0 gives -1, which the caller
-			// rejects.
-			if(horizontalLayout)	return (int)(Math.Ceiling(System.Convert.ToDouble(x) / System.Convert.ToDouble(tabWidth)))  - 1;
-			return						(int)(Math.Ceiling(System.Convert.ToDouble(y) / System.Convert.ToDouble(tabHeight))) - 1;
+			// With tabWidth 40: x=0..39 gives 0 and x=40 gives 1, as the tabs are drawn.
+			if(horizontalLayout)	return (int)(Math.Floor(System.Convert.ToDouble(x) / System.Convert.ToDouble(tabWidth)));
+			return						(int)(Math.Floor(System.Convert.ToDouble(y) / System.Convert.ToDouble(tabHeight)));
 		}
 
 		protected override void OnMouseDown(MouseEventArgs e)

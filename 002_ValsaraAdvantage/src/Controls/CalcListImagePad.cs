@@ -204,13 +204,13 @@ namespace Valsara.Advantage.Controls
 					d.DrawButton("=RA*0.1","10% Tip","",true,1);
 					d.DrawButton("=RA+RB","   Total with 10% Tip","",true,2);
 					d.DrawButton("=RA*0.15","15% Tip","",true,3);
-					d.DrawButton("=RA+RC","   Total with 15% Tip","",true,4);
+					d.DrawButton("=RA+RD","   Total with 15% Tip","",true,4);
 					d.DrawButton("=RA*0.2","20% Tip","",true,5);
-					d.DrawButton("=RA+RD","   Total with 20% Tip","",true,6);
+					d.DrawButton("=RA+RF","   Total with 20% Tip","",true,6);
 					d.DrawButton("=RA*0.25","25% Tip","",true,7);
-					d.DrawButton("=RA+RE","   Total with 25% Tip","",true,8);
+					d.DrawButton("=RA+RH","   Total with 25% Tip","",true,8);
 					d.DrawButton("=RA*0.3","30% Tip","",true,9);
-					d.DrawButton("=RA+RF","   Total with 30% Tip","",true,10);
+					d.DrawButton("=RA+RJ","   Total with 30% Tip","",true,10);
 					break;
 				case "InvestmentFutureValue":
 					d = new DrawListButtons(5, 1, ListButtonType.Financial, true);
@@ -253,7 +253,7 @@ namespace Valsara.Advantage.Controls
 					d.DrawButton("","No. of Payments","",false,3);
 					// The annual rate is divided by 12 and the term is multiplied by 12, so the
 					// term is in years: 5 years means 60 payments.
-					d.DrawButton(@"=(RA*(RB/12))/(1-(1+(RB/12))^(-12*RC))","Monthly Payment","", false, 4);
+					d.DrawButton(@"=(RA*(RB/12))/(1-(1+(RB/12))^(-12*RC))","Monthly Payment","", true, 4);
 					d.DrawButton(@"=RE*RD","Total Payments", "", true, 5);
 					d.DrawButton(@"=RF-RA","Total Interest", "", true, 6);
 					break;

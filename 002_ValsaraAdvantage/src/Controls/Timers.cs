@@ -158,8 +158,9 @@ namespace Valsara.Advantage.Controls
 				{
 					scrollBar.Height = this.Height - this.tabs.Bottom;
 					// Resetting to zero on every resize keeps the panel offsets consistent with
-					// the new range.
+					// the new range; the panels are placed again even when the value was zero.
 					scrollBar.Value = 0;
+					this.scrollBar_ValueChanged(scrollBar, EventArgs.Empty);
 
 					if (this.selectedTab == 0) 
 					{

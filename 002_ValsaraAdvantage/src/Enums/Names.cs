@@ -78,6 +78,7 @@ namespace Valsara.Advantage.Enums
 				case Dimensions.PlaneAngle:			return "Plane Angle";
 				case Dimensions.SolidAngle:			return "Solid Angle";
 				case Dimensions.Time:				return "Time";
+				case Dimensions.Currency:			return "Currency";
 				default:							return "";
 			}
 		}
