@@ -15,7 +15,7 @@ namespace Valsara.Advantage.Controls
 		/// Backing delegate for ConvertValue; raised by lstLaps_ConvertValue with the lap list's
 		/// sender passed through unchanged.
 		/// </summary>
-		private event System.EventHandler dg;
+		private event System.EventHandler convertValue;
 		private CalcImageKeypad keyPad;
 		private DimensionalValueListBox lstLaps;
 		private Timer timer;
@@ -38,12 +38,12 @@ namespace Valsara.Advantage.Controls
 		{
 			add
 			{
-				dg += (System.EventHandler) value;
+				convertValue += value;
 			}
 
 			remove
 			{
-				dg -= (System.EventHandler) value;
+				convertValue -= value;
 			}
 		}
 
@@ -228,7 +228,7 @@ namespace Valsara.Advantage.Controls
 
 		private void lstLaps_ConvertValue(object sender, EventArgs e)
 		{
-			if (dg != null) { dg(sender, e); }
+			if (convertValue != null) { convertValue(sender, e); }
 		}
 
 		/// <summary>

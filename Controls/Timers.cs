@@ -26,7 +26,7 @@ namespace Valsara.Advantage.Controls
 		/// <summary>
 		/// Backing delegate for ConvertValue, forwarded from both stopwatches.
 		/// </summary>
-		private event System.EventHandler dh;
+		private event System.EventHandler convertValue;
 		private Stopwatch stopwatch1;
 		private Stopwatch stopwatch2;
 		private CountdownTimer countdownTimer1;
@@ -39,12 +39,12 @@ namespace Valsara.Advantage.Controls
 		{
 			add
 			{
-				dh += (System.EventHandler) value;
+				convertValue += value;
 			}
 
 			remove
 			{
-				dh -= (System.EventHandler) value;
+				convertValue -= value;
 			}
 		}
 
@@ -266,12 +266,12 @@ namespace Valsara.Advantage.Controls
 		private void stopwatch_ConvertValue(object sender, EventArgs e)
 		{
 
-			if (this.dh != null)
+			if (this.convertValue != null)
 			{ 
 				// The sender is cast to DimensionalValue, so raisers must pass the value itself as
 				// sender; stored only when someone listens.
 				this.dvSelected = (DimensionalValue)sender;
-				this.dh(sender, e); 
+				this.convertValue(sender, e); 
 			}
 		}
 
