@@ -59,7 +59,7 @@ namespace Valsara.Advantage.Controls
             // The tab strip sits at the top of the control, and both list boxes are placed below
             // tabs.Bottom.
             tabs = new CalcImageTabs(this, Enums.TabTypes.Statistics, 0, 0, 
-                2, 60, true, 0);
+                2, DrawTabs.TopTabWidth(Enums.TabTypes.Statistics), true, 0);
             tabs.MouseDown += new MouseEventHandler(this.tabs_MouseDown);
 			this.Controls.Add(this.tabs);
             this.lstData = new DimensionalValueListBox();
@@ -181,9 +181,7 @@ namespace Valsara.Advantage.Controls
                 // The squared value exists only to supply the unit for the sum of squares and the
                 // variances. Those results are in units squared, while the standard deviations
                 // stay in the data's units.
-                DimensionalValue squared = DimensionalMath.Multiply(
-                    (DimensionalValue)this.lstData.Items[0], 
-                    (DimensionalValue)this.lstData.Items[0]);
+                DimensionalValue squared = DimensionalMath.Multiply(firstDescr, firstDescr);
 				// Units are assigned only when the result entries are first created. Once they
 				// exist they are reused, and only their SIValue changes, so clearing lstResults is
 				// the only way to pick up a new unit.
@@ -198,11 +196,6 @@ namespace Valsara.Advantage.Controls
 					cnt.Editable = false;
                     this.lstResults.Items.Add(cnt);
 				}
-				else
-				{
-					//cntDescr
-                    DimensionalValue cnt = (DimensionalValue)this.lstResults.Items[resultIndex];
-				}
 				resultIndex ++;
                 DimensionalValue cntDescr = (DimensionalValue)this.lstResults.Items[resultIndex-1];
 				cntDescr.SIValue = count;
@@ -214,11 +207,6 @@ namespace Valsara.Advantage.Controls
 					min.Editable = false;
                     this.lstResults.Items.Add(min);
 				}
-				else
-				{
-					//minDescr
-                    DimensionalValue min = (DimensionalValue)this.lstResults.Items[resultIndex];
-				}
 				resultIndex ++;
                 DimensionalValue minDescr = (DimensionalValue)this.lstResults.Items[resultIndex-1];
 				if (purgeResults)
@@ -228,11 +216,6 @@ namespace Valsara.Advantage.Controls
 					max.UnitDefinition = firstDescr.UnitDefinition;
 					max.Editable = false;
                     this.lstResults.Items.Add(max);
-				}
-				else
-				{
-					//maxDescr
-                    DimensionalValue max = (DimensionalValue)this.lstResults.Items[resultIndex];
 				}
 				resultIndex ++;
                 DimensionalValue maxDescr = (DimensionalValue)this.lstResults.Items[resultIndex-1];
@@ -244,11 +227,6 @@ namespace Valsara.Advantage.Controls
 					rng.Editable = false;
                     this.lstResults.Items.Add(rng);
 				}
-				else
-				{
-					//rngDescr
-                    DimensionalValue rng = (DimensionalValue)this.lstResults.Items[resultIndex];
-				}
 				resultIndex ++;
                 DimensionalValue rngDescr = (DimensionalValue)this.lstResults.Items[resultIndex-1];
 				if (purgeResults)
@@ -258,11 +236,6 @@ namespace Valsara.Advantage.Controls
 					sum.UnitDefinition = firstDescr.UnitDefinition;
 					sum.Editable = false;
                     this.lstResults.Items.Add(sum);
-				}
-				else
-				{
-					//sumDescr
-                    DimensionalValue sum = (DimensionalValue)this.lstResults.Items[resultIndex];
 				}
 				resultIndex ++;
                 DimensionalValue sumDescr = (DimensionalValue)this.lstResults.Items[resultIndex-1];
@@ -274,11 +247,6 @@ namespace Valsara.Advantage.Controls
 					avg.Editable = false;
                     this.lstResults.Items.Add(avg);
 				}
-				else
-				{
-					//avgDescr
-                    DimensionalValue avg = (DimensionalValue)this.lstResults.Items[resultIndex];
-				}
 				resultIndex ++;
                 DimensionalValue avgDescr = (DimensionalValue)this.lstResults.Items[resultIndex-1];
 				if (purgeResults)
@@ -288,11 +256,6 @@ namespace Valsara.Advantage.Controls
 					geoAvg.UnitDefinition = firstDescr.UnitDefinition;
 					geoAvg.Editable = false;
                     this.lstResults.Items.Add(geoAvg);
-				}
-				else
-				{
-					//geoAvgDescr
-                    DimensionalValue geoAvg = (DimensionalValue)this.lstResults.Items[resultIndex];
 				}
 				resultIndex ++;
                 DimensionalValue geoAvgDescr = (DimensionalValue)this.lstResults.Items[resultIndex-1];
@@ -304,11 +267,6 @@ namespace Valsara.Advantage.Controls
 					med.Editable = false;
                     this.lstResults.Items.Add(med);
 				}
-				else
-				{
-					//medDescr
-                    DimensionalValue med = (DimensionalValue)this.lstResults.Items[resultIndex];
-				}
 				resultIndex ++;
                 DimensionalValue medDescr = (DimensionalValue)this.lstResults.Items[resultIndex-1];
 				if (purgeResults)
@@ -318,11 +276,6 @@ namespace Valsara.Advantage.Controls
 					mode.UnitDefinition = firstDescr.UnitDefinition;
 					mode.Editable = false;
                     this.lstResults.Items.Add(mode);
-				}
-				else
-				{
-					//modeDescr
-                    DimensionalValue mode = (DimensionalValue)this.lstResults.Items[resultIndex];
 				}
 				resultIndex ++;
                 DimensionalValue modeDescr = (DimensionalValue)this.lstResults.Items[resultIndex-1];
@@ -334,11 +287,6 @@ namespace Valsara.Advantage.Controls
 					aadev.Editable = false;
                     this.lstResults.Items.Add(aadev);
 				}
-				else
-				{
-					//aadevDescr
-                    DimensionalValue aadev = (DimensionalValue)this.lstResults.Items[resultIndex];
-				}
 				resultIndex ++;
                 DimensionalValue aadevDescr = (DimensionalValue)this.lstResults.Items[resultIndex-1];
 				if (purgeResults)
@@ -348,11 +296,6 @@ namespace Valsara.Advantage.Controls
 					ssq.UnitDefinition = squared.UnitDefinition;
 					ssq.Editable = false;
                     this.lstResults.Items.Add(ssq);
-				}
-				else
-				{
-					//ssqDescr
-                    DimensionalValue ssq = (DimensionalValue)this.lstResults.Items[resultIndex];
 				}
 				resultIndex ++;
                 DimensionalValue ssqDescr = (DimensionalValue)this.lstResults.Items[resultIndex-1];
@@ -364,11 +307,6 @@ namespace Valsara.Advantage.Controls
 					var.Editable = false;
                     this.lstResults.Items.Add(var);
 				}
-				else
-				{
-					//varDescr
-                    DimensionalValue var = (DimensionalValue)this.lstResults.Items[resultIndex];
-				}
 				resultIndex ++;
                 DimensionalValue varDescr = (DimensionalValue)this.lstResults.Items[resultIndex-1];
 				if (purgeResults)
@@ -378,11 +316,6 @@ namespace Valsara.Advantage.Controls
 					std.UnitDefinition = firstDescr.UnitDefinition;
 					std.Editable = false;
                     this.lstResults.Items.Add(std);
-				}
-				else
-				{
-					//stdDescr
-                    DimensionalValue std = (DimensionalValue)this.lstResults.Items[resultIndex];
 				}
 				resultIndex ++;
                 DimensionalValue stdDescr = (DimensionalValue)this.lstResults.Items[resultIndex-1];
@@ -394,11 +327,6 @@ namespace Valsara.Advantage.Controls
 					pvar.Editable = false;
                     this.lstResults.Items.Add(pvar);
 				}
-				else
-				{
-					//pvarDescr
-                    DimensionalValue pvar = (DimensionalValue)this.lstResults.Items[resultIndex];
-				}
 				resultIndex ++;
                 DimensionalValue pvarDescr = (DimensionalValue)this.lstResults.Items[resultIndex-1];
 				if (purgeResults)
@@ -409,30 +337,21 @@ namespace Valsara.Advantage.Controls
 					pstd.Editable = false;
                     this.lstResults.Items.Add(pstd);
 				}
-				else
-				{
-					//pstdDescr
-                    DimensionalValue pstd = (DimensionalValue)this.lstResults.Items[resultIndex];
-				}
 				resultIndex ++;
                 DimensionalValue pstdDescr = (DimensionalValue)this.lstResults.Items[resultIndex-1];
 
 				double tempSum = 0;
-				double tempSumOfSqares = 0;
 				// The running max starts at double.MinValue and the running min at
 				// double.MaxValue, so the first value always replaces both.
 				double tempMax = double.MinValue;
 				double tempMin = double.MaxValue;
 				double tempAvg = 0;
-                double tempCount = 0;
 
 				// Loop through each defined value in the set.
 				// Sum, min, max and avg are calculated here.
                 foreach (DimensionalValue dv in this.lstData.Items)
 				{
-                    tempCount += 1;
 					tempSum += dv.SIValue;
-					tempSumOfSqares += dv.SIValue * dv.SIValue;
 					// The sum takes the largest fraction denominator found in the data, so it can
 					// show fractions as fine as its finest input.
 					if (sumDescr.fractionDenominator < dv.fractionDenominator) 
@@ -469,11 +388,10 @@ namespace Valsara.Advantage.Controls
 
 				// Calculate the median value. Do this by first converting the arraylist
 				// into one that has the values ordered by size.
-				int k = System.Convert.ToInt32(count);
+				int k = this.lstData.Items.Count;
 				ArrayList l = this.GetOrderedListOfData();
 				DimensionalValue cValue, dValue;
-				// k / 2 is integer division, so this test is true only when k is even.
-				if (Math.Floor((double)(k / 2)) == System.Convert.ToDouble(k)/ System.Convert.ToDouble(2))
+				if (k % 2 == 0)
 				{
 					k/=2;
 					cValue = (DimensionalValue)l[k-1];

@@ -53,7 +53,7 @@ namespace Valsara.Advantage.Controls
 
 		public Timers()
 		{
-			this.tabs = new CalcImageTabs(this, TabTypes.Timers, 0, 0, 2, 66, true, 0);
+			this.tabs = new CalcImageTabs(this, TabTypes.Timers, 0, 0, 2, DrawTabs.TopTabWidth(TabTypes.Timers), true, 0);
 			this.tabs.MouseDown += new MouseEventHandler(tabs_MouseDown);
 			this.Controls.Add(this.tabs);
 
