@@ -367,13 +367,13 @@ namespace Valsara.Advantage
 							break;
 				}
 				int editPosition = dv.EditPosition;
-				int DVF = (int)displayFont.Size;
+				int fontSize = (int)displayFont.Size;
 				Font bFont;
 				// Large fonts step down 3 points for strings longer than 11 characters so they
 				// still fit. bFont is used by the exponent, right-aligned and plain-text paths.
-				if ((DVF > 15) && (renderString.Length > 11))
+				if ((fontSize > 15) && (renderString.Length > 11))
 				{
-						bFont = new System.Drawing.Font("Tahoma", DVF - 3, displayFont.Style);
+						bFont = new System.Drawing.Font("Tahoma", fontSize - 3, displayFont.Style);
 				}
 				else
 				{
@@ -381,7 +381,6 @@ namespace Valsara.Advantage
 					}
 					// The smaller font is used for exponents and fraction digits.
 					Font sFont = DrawText.GetSmallFont(bFont);
-					Pen p;
 				switch (drawTypeOverride)
 				{
 						//Decimal
@@ -499,9 +498,8 @@ namespace Valsara.Advantage
 											graphics.DrawString(parts[1], sFont, brush, imaginaryLeft, top - 2);
 											imaginaryLeft = left + (frac / 2 - fracWidthBottom / 2);
 											graphics.DrawString(parts[2], sFont, brush, imaginaryLeft, top + 2);
-											p = System.Drawing.Pens.Black;
 											int midHeight = displayRect.Height / 2 + displayRect.Top;
-											graphics.DrawLine(p, (int)left, midHeight, (int)(left + frac), midHeight);
+											graphics.DrawLine(Pens.Black, (int)left, midHeight, (int)(left + frac), midHeight);
 											left += frac;
 											}
 											if (drawUnits && drawTypeOverride == 2)
@@ -589,9 +587,8 @@ namespace Valsara.Advantage
 											{
 													brush = baseBrush;
 											}											left -= frac;
-											p = System.Drawing.Pens.Black;
 											int midHeight = displayRect.Height / 2 + displayRect.Top - 1;
-											graphics.DrawLine(p, (int)left, midHeight, (int)(left + frac), midHeight);
+											graphics.DrawLine(Pens.Black, (int)left, midHeight, (int)(left + frac), midHeight);
 											}
 											if (isRedEditable && editPosition == 0)
 											{
@@ -616,9 +613,9 @@ namespace Valsara.Advantage
 
 						//Foot Fractional
 					case 4:
-						// Feet-fraction layout, split "feet.inches.num.den". drewZeroInches
+						// Feet-fraction layout, split "feet.inches.num.den". drewInches
 						// decides whether an inch mark is drawn.
-						bool drewZeroInches = false;
+						bool drewInches = false;
 						if (leftJustified)
 						{
 							if (parts[1].Substring(0, 1) == App.NegativeSign)
@@ -653,14 +650,14 @@ namespace Valsara.Advantage
 											// RemoveZeroInches is off.
 											if ((parts[1] != "0") || (isEditable) || (!App.Settings.RemoveZeroInches))
 											{
-												drewZeroInches = true;
+												drewInches = true;
 												textSize = graphics.MeasureString(parts[1], displayFont);
 												graphics.DrawString(parts[1], displayFont, brush, left, top);
 												left += textSize.Width;
 											}
 											if ((parts[2] != "0") || (isEditable))
 											{
-												drewZeroInches = true;
+												drewInches = true;
 												if (parts[3] == "0")
 											{
 													parts[3] = dv.fractionDenominator.ToString();
@@ -683,12 +680,11 @@ namespace Valsara.Advantage
 											graphics.DrawString(parts[2], sFont, brush, imaginaryLeft, top - 3);
 											imaginaryLeft = left + (frac / 2 - fracWidthBottom / 2);
 											graphics.DrawString(parts[3], sFont, brush, imaginaryLeft, top + 3);
-											p = System.Drawing.Pens.Black;
 											int midHeight = displayRect.Height / 2 + displayRect.Top;
-											graphics.DrawLine(p, (int)left, midHeight, (int)(left + frac), midHeight);
+											graphics.DrawLine(Pens.Black, (int)left, midHeight, (int)(left + frac), midHeight);
 											left += frac;
 											}
-											if (drewZeroInches)
+											if (drewInches)
 											{
 													graphics.DrawString("\"", displayFont, brush, left, top);
 											}
@@ -702,7 +698,7 @@ namespace Valsara.Advantage
 											// numerator, 3 denominator.
 											if ((parts[1] != "0") || (parts[2] != "0") || (isEditable) || (!App.Settings.RemoveZeroInches))
 											{
-												drewZeroInches = true;
+												drewInches = true;
 												textSize = graphics.MeasureString("\"", displayFont);
 												left -= (textSize.Width - 2);
 												graphics.DrawString("\"", displayFont, brush, left, top);
@@ -757,11 +753,10 @@ namespace Valsara.Advantage
 											{
 													brush = baseBrush;
 											}											left -= frac;
-											p = System.Drawing.Pens.Black;
 											int midHeight = displayRect.Height / 2 + displayRect.Top - 1;
-											graphics.DrawLine(p, (int)left, midHeight, (int)(left + frac), midHeight);
+											graphics.DrawLine(Pens.Black, (int)left, midHeight, (int)(left + frac), midHeight);
 											}
-											if (drewZeroInches)
+											if (drewInches)
 											{
 													textSize = graphics.MeasureString(parts[1], displayFont);
 											left -= textSize.Width;
@@ -823,9 +818,9 @@ namespace Valsara.Advantage
 								{
 										// A longer threshold of 14 characters applies here, with a
 										// new 3-point-smaller font.
-										if ((DVF > 15) && (renderString.Length > 14))
+										if ((fontSize > 15) && (renderString.Length > 14))
 									{
-											Font smallerFont = new System.Drawing.Font("Tahoma", DVF - 3, displayFont.Style);
+											Font smallerFont = new System.Drawing.Font("Tahoma", fontSize - 3, displayFont.Style);
 											measuredTextWidth = DrawText.DrawString(graphics, renderString, smallerFont, brush, displayRect, Enums.ContentAlignment.MiddleRight, false, false);
 											smallerFont.Dispose();
 									}
@@ -919,7 +914,7 @@ namespace Valsara.Advantage
 			{
 			int startPosition = 0;
 			int startIndex = 0;
-			int endIndex = (int)(renderString.Length - 1);
+			int endIndex = renderString.Length - 1;
 			int partPosition = 0;
 			do
 			{
@@ -932,12 +927,12 @@ namespace Valsara.Advantage
 				{
 						if (partPosition < activePart)
 					{
-							startIndex = (int)(startPosition + 1);
+							startIndex = startPosition + 1;
 						partPosition = partPosition + 1;
 					}
 					else
 					{
-							endIndex = (int)(startPosition - 1);
+							endIndex = startPosition - 1;
 						break;
 					}
 				}
