@@ -307,13 +307,13 @@ namespace Valsara.Advantage
 			double sign = parts[0].StartsWith(App.NegativeSign) ? -1 : 1;
 			if (IsTime(x.UnitSymbol))
 			{
-				double ms = (parts.Length > 3) ? PartNumber("0" + App.NumberDecimalSeparator + parts[3]) : 0;
-				x.SIValue = sign * (n[0] * 3600 + n[1] * 60 + n[2] + ms);
+				double secondFraction = (parts.Length > 3) ? PartNumber("0" + App.NumberDecimalSeparator + parts[3]) : 0;
+				x.SIValue = sign * (n[0] * 3600 + n[1] * 60 + n[2] + secondFraction);
 				return;
 			}
-			int w = (x.UnitSymbol == "ft") ? 1 : 0;
-			double v = n[w] + n[w + 1] / ((n[w + 2] > 0) ? n[w + 2] : x.fd);
-			if (w == 1)
+			int wholePart = (x.UnitSymbol == "ft") ? 1 : 0;
+			double v = n[wholePart] + n[wholePart + 1] / ((n[wholePart + 2] > 0) ? n[wholePart + 2] : x.fd);
+			if (wholePart == 1)
 				v = n[0] + v / 12;
 			x.SetValueForCurrentUnits(sign * v, false);
 		}

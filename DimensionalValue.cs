@@ -151,8 +151,7 @@ namespace Valsara.Advantage
 		/// <summary>A separate value with the same content.</summary>
 		public DimensionalValue Copy()
 		{
-			DimensionalValue dv = (DimensionalValue)MemberwiseClone();
-			return dv;
+			return (DimensionalValue)MemberwiseClone();
 		}
 
 		/// <summary>
@@ -266,12 +265,12 @@ namespace Valsara.Advantage
 		private string FormatTime(double seconds)
 		{
 			string sep = App.NumberDecimalSeparator;
-			bool ms = App.Settings.DisplayMillisecondsOnTimeValues;
-			long total = (long)Math.Round(Math.Abs(seconds) * (ms ? 1000 : 1));
-			long unit = ms ? 1000 : 1;
+			bool showMilliseconds = App.Settings.DisplayMillisecondsOnTimeValues;
+			long unit = showMilliseconds ? 1000 : 1;
+			long total = (long)Math.Round(Math.Abs(seconds) * unit);
 			string s = (seconds < 0 ? App.NegativeSign : "") + (total / (3600 * unit)) + sep
 				+ ((total / (60 * unit)) % 60).ToString("00") + sep + ((total / unit) % 60).ToString("00");
-			if (ms)
+			if (showMilliseconds)
 				s += sep + (total % 1000).ToString("000");
 			return s;
 		}

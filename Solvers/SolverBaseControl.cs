@@ -251,11 +251,11 @@ namespace Valsara.Advantage.Solvers
 
 			UnitDefinition[] units = new UnitDefinition[3];
 			DimensionalValue lengthBasis = null;
-			int b = NewestKnown("LAV");
-			if (b >= 0)
+			int lengthField = NewestKnown("LAV");
+			if (lengthField >= 0)
 			{
-				lengthBasis = fields[b].DimensionalValue;
-				int power = "LAV".IndexOf(kinds[b]) + 1;
+				lengthBasis = fields[lengthField].DimensionalValue;
+				int power = "LAV".IndexOf(kinds[lengthField]) + 1;
 				units[power - 1] = lengthBasis.UnitDefinition;
 				if (power > 1)
 					units[0] = DimensionalMath.UnitFor(App.QuantityTypes["Length"].Dimensions,
@@ -270,8 +270,8 @@ namespace Valsara.Advantage.Solvers
 					units[p - 1] = DimensionalMath.UnitFor(App.QuantityTypes[names[p - 1]].Dimensions,
 						Math.Pow(units[0].Factor, p), units[0].Symbol + "^" + p);
 			}
-			int m = NewestKnown("M");
-			UnitDefinition money = (m >= 0) ? fields[m].DimensionalValue.UnitDefinition : DefaultUnit('M');
+			int moneyField = NewestKnown("M");
+			UnitDefinition money = (moneyField >= 0) ? fields[moneyField].DimensionalValue.UnitDefinition : DefaultUnit('M');
 
 			for (int i = 0; i < fields.Length; i++)
 			{
