@@ -67,7 +67,9 @@ namespace Valsara.Advantage
 			/// <summary>Value of one unit of each currency of UnitTables.CurrencyCodes, in US dollars.</summary>
 			public static double[] ExchangeRates = new double[] {1, 1.08, 1.27, 0.0067, 0.73, 0.66, 1.12};
 			/// <summary>Main tabs (MainTabTypes values) in strip order.</summary>
-			public static int[] MainTabOrder = new int[] {0, 1, 8, 2, 3, 4, 5, 6};
+			public static int[] MainTabOrder = new int[] {(int)MainTabTypes.Keypad, (int)MainTabTypes.Solver,
+				(int)MainTabTypes.Financial, (int)MainTabTypes.Tape, (int)MainTabTypes.Memory, (int)MainTabTypes.Statistics,
+				(int)MainTabTypes.Timers, (int)MainTabTypes.Reference};
 			/// <summary>Unit system of default units.</summary>
 			public static UnitSystems UnitSystem = UnitSystems.SI;
 			/// <summary>Sound a click on each key.</summary>

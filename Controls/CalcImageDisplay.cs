@@ -92,7 +92,7 @@ namespace Valsara.Advantage.Controls
 			format.Alignment = StringAlignment.Center;
 			format.LineAlignment = StringAlignment.Center;
 			format.Trimming = StringTrimming.EllipsisCharacter;
-			g.DrawString(text, App.Fonts.Regular8, brush, new RectangleF(r.X, r.Y, r.Width, r.Height), format);
+			g.DrawString(text, App.Fonts.Regular8, brush, r, format);
 		}
 
 		private void DrawStackValue(Graphics g, DimensionalValue dv, CalcImageDisplayRegions region, Font font)

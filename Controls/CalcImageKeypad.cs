@@ -100,9 +100,9 @@ namespace Valsara.Advantage.Controls
 		/// </summary>
 		private string GetLabel(int key)
 		{
-			int unit = (int)commands[key] - (int)KeyCommands.KeyUnits1;
-			if (unit >= 0 && unit < 16)
-				return App.Settings.UnitKeyUnits[unit];
+			KeyCommands command = (KeyCommands)commands[key];
+			if (command >= KeyCommands.KeyUnits1 && command <= KeyCommands.KeyUnits16)
+				return App.Settings.UnitKeyUnits[command - KeyCommands.KeyUnits1];
 			return (string)labels[key];
 		}
 
