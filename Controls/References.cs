@@ -532,8 +532,8 @@ namespace Valsara.Advantage.Controls
 				0, 0, arrowDDBlack.Width, arrowDDBlack.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
 
 			// Create and draw the generic button control
-			arrowDDBlack = new Bitmap(recRecall.Width, recRecall.Height);
-			Graphics ctlGraphics = Graphics.FromImage(arrowDDBlack);
+			Bitmap button = new Bitmap(recRecall.Width, recRecall.Height);
+			Graphics ctlGraphics = Graphics.FromImage(button);
 			ctlGraphics.FillRectangle(App.Brushes.Black, 0, 0, recRecall.Width, recRecall.Height);
 			ctlGraphics.FillRectangle(orange, 1, 1, recRecall.Width - 2, recRecall.Height - 2);
 			Bitmap tlCorner;
@@ -552,10 +552,10 @@ namespace Valsara.Advantage.Controls
 				GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
 			
 			// Draw the generic button over the recall and details areas
-			graphics.DrawImage(arrowDDBlack, new Rectangle(recDetails.X, 0, recDetails.Width, recDetails.Height),
-				0, 0, arrowDDBlack.Width, arrowDDBlack.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
-			graphics.DrawImage(arrowDDBlack, new Rectangle(recRecall.X, 0, recRecall.Width, recRecall.Height),
-				0, 0, arrowDDBlack.Width, arrowDDBlack.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			graphics.DrawImage(button, new Rectangle(recDetails.X, 0, recDetails.Width, recDetails.Height),
+				0, 0, button.Width, button.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			graphics.DrawImage(button, new Rectangle(recRecall.X, 0, recRecall.Width, recRecall.Height),
+				0, 0, button.Width, button.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
 
 			// Draw the button text on top of the generic button
 			string text1 = "Recall";
@@ -591,19 +591,19 @@ namespace Valsara.Advantage.Controls
 
 			ctlGraphics.Dispose();
 			// Draw the generic button over the recall and details areas
-			graphics.DrawImage(arrowDDBlack, new Rectangle(recDetails.X, 0, recDetails.Width, recDetails.Height),
-				0, 0, arrowDDBlack.Width, arrowDDBlack.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
-			graphics.DrawImage(arrowDDBlack, new Rectangle(recRecall.X, 0, recRecall.Width, recRecall.Height),
-				0, 0, arrowDDBlack.Width, arrowDDBlack.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
-			arrowDDBlack.Dispose();
+			graphics.DrawImage(button, new Rectangle(recDetails.X, 0, recDetails.Width, recDetails.Height),
+				0, 0, button.Width, button.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			graphics.DrawImage(button, new Rectangle(recRecall.X, 0, recRecall.Width, recRecall.Height),
+				0, 0, button.Width, button.Height, GraphicsUnit.Pixel, App.ImageAttributes.Transparent);
+			button.Dispose();
 
 			// Draw the edit part of the pressed dropdown control
 			graphics.FillRectangle(App.Brushes.Black, recDropdown.X + recDropdown.Width - 10, 1, 9,
 				recDropdown.Height - 2);
-			arrowDDBlack = App.Images.ArrowDDWhite;
-			graphics.DrawImage(arrowDDBlack, new Rectangle(recDropdown.X + recDropdown.Width - 8,
-				(recDropdown.Height - arrowDDBlack.Height) / 2 + 1, arrowDDBlack.Width, arrowDDBlack.Height),
-				0, 0, arrowDDBlack.Width, arrowDDBlack.Height, GraphicsUnit.Pixel,
+			Bitmap arrowDDWhite = App.Images.ArrowDDWhite;
+			graphics.DrawImage(arrowDDWhite, new Rectangle(recDropdown.X + recDropdown.Width - 8,
+				(recDropdown.Height - arrowDDWhite.Height) / 2 + 1, arrowDDWhite.Width, arrowDDWhite.Height),
+				0, 0, arrowDDWhite.Width, arrowDDWhite.Height, GraphicsUnit.Pixel,
 				App.ImageAttributes.Transparent);
 
 			text1 = "Recall";
