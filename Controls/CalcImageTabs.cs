@@ -23,7 +23,7 @@ namespace Valsara.Advantage.Controls
 		private bool horizontalLayout;
 		private int selectedTab = 0;
 		
-		public CalcImageTabs(Control parent, TabTypes initialTabsID, int left, int top, int numberOfTabs, int sizeOfTab, bool hortzontal, int selected)
+		public CalcImageTabs(Control parent, TabTypes initialTabsID, int left, int top, int numberOfTabs, int sizeOfTab, bool horizontal, int selected)
 		{
 			tabsID			= initialTabsID;
 			selectedTab		= selected;
@@ -38,10 +38,10 @@ namespace Valsara.Advantage.Controls
 			Bounds			= new Rectangle(left, top, imageWidth, imageHeight);
 
 			tabCount		= numberOfTabs;
-			horizontalLayout= hortzontal;
+			horizontalLayout= horizontal;
 			// A horizontal strip's tabs span the full image height; a vertical strip's tabs span
 			// the full width.
-			if(hortzontal)
+			if(horizontal)
 			{ 
 				tabWidth	= sizeOfTab;
 				tabHeight	= imageHeight;
@@ -120,18 +120,16 @@ namespace Valsara.Advantage.Controls
 		private int GetTabPressed(int x, int y)
 		{
 			// With tabWidth 40: x=0..39 gives 0 and x=40 gives 1, as the tabs are drawn.
-			if(horizontalLayout)	return (int)(Math.Floor(System.Convert.ToDouble(x) / System.Convert.ToDouble(tabWidth)));
-			return						(int)(Math.Floor(System.Convert.ToDouble(y) / System.Convert.ToDouble(tabHeight)));
+			if(horizontalLayout)	return (int)Math.Floor((double)x / tabWidth);
+			return						(int)Math.Floor((double)y / tabHeight);
 		}
 
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
-			int myParentControlIndex = Parent.Controls.IndexOf(this);
-			bool hasFocus	= Parent.Controls[myParentControlIndex].Focused;
 			// A press is handled only if the control has or gains focus; otherwise nothing
 			// happens, not even base.OnMouseDown.
-			if(!hasFocus)	hasFocus = Focus();
-			if(Parent.Controls[myParentControlIndex].Focused)
+			if(!Focused)	Focus();
+			if(Focused)
 			{
 				int pressed		= GetTabPressed(e.X, e.Y);
 				// Taps past the last tab, or on the current one, change nothing.
