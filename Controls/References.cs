@@ -123,7 +123,7 @@ namespace Valsara.Advantage.Controls
 
 				case 0:
 					if (this.selectedElementGroup == ElementGroups.PeriodicTable)
-						this.Recall((IReferenceItem)this.periodicTable.SelectedElement, true);
+						this.Recall(this.periodicTable.SelectedElement, true);
 					else if (this.lstElements.SelectedIndex >= 0)
 						this.Recall((IReferenceItem)this.lstElements.SelectedItem, true);
 					break;
@@ -180,7 +180,7 @@ namespace Valsara.Advantage.Controls
 
 				case 0:
 					if (this.selectedElementGroup == ElementGroups.PeriodicTable)
-						this.Details((IReferenceItem)this.periodicTable.SelectedElement);
+						this.Details(this.periodicTable.SelectedElement);
 					else if (this.lstElements.SelectedIndex >= 0)
 						this.Details((IReferenceItem)this.lstElements.SelectedItem);
 					break;
